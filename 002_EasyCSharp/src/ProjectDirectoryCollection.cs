@@ -1,0 +1,31 @@
+namespace EasyCSharp {
+    using System;
+    using System.Collections;
+
+    public class ProjectDirectoryCollection : CollectionBase {
+        /// <summary>
+        /// A missing, moved or deleted folder is dropped from this list.
+        /// </summary>
+        private void DirectoryNotExists(object sender, EventArgs e) {
+            ProjectDirectory pd = (ProjectDirectory)sender;
+            this.List.Remove(pd);
+        }
+        public void Add(ProjectDirectory directory) {
+            directory.DirectoryNotExist += new EventHandler(DirectoryNotExists);
+            directory.DirectoryMoved += new EventHandler(DirectoryNotExists);
+            directory.DirectoryDeleted += new EventHandler(DirectoryNotExists);
+            this.List.Add(directory);
+        }
+        public void Remove(ProjectDirectory directory) {
+            this.List.Remove(directory);
+        }
+        public ProjectDirectory this[int index] {
+            get {
+                return (ProjectDirectory)List[index];
+            }
+            set {
+                List[index] = value;
+            }
+        }
+    }
+}
