@@ -63,9 +63,9 @@ namespace EasyCSharp
 				string ext;
 				if (compilertype == ProjectType.Library) ext = "dll";
 				else ext = "exe";
-				// For example, path "C:\p\", name "App" and Library give "C:\p\App\bin\App.dll".
+				// For example, path "C:\p\", name "App" and Library give "C:\p\App\Bin\App.dll".
 				// Every other type gives ".exe".
-				exepath = p.ProjectPath + p.ProjectName + "\\bin\\" + p.ProjectName + "." + ext;
+				exepath = p.ProjectPath + p.ProjectName + "\\Bin\\" + p.ProjectName + "." + ext;
 				dllcollection = p.DLLFiles;
 				codecollection = p.CodeFiles;
 			}

@@ -6,12 +6,8 @@ using System.Drawing.Text;
 using System.IO;
 using Microsoft.Win32;
 using Crownwood.DotNetMagic.Docking;
-using Crownwood.DotNetMagic.Forms;
 using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Common;
-using Crownwood.DotNetMagic.TreeControl;
-using Crownwood.DotNetMagic.Menu;
-using Crownwood.DotNetMagic.MenuStrip;
 using System.Diagnostics;
 using ActiproSoftware.SyntaxEditor;
 

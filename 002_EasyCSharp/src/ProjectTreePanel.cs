@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Crownwood.DotNetMagic.Controls;
 using ActiproSoftware.SyntaxEditor;
-using CSharpHighlighter;
-using CSharpParser;
 using Microsoft.CSharp;
 using System.Resources;
 using System.Reflection;

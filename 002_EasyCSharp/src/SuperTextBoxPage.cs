@@ -6,7 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 
 using ActiproSoftware.SyntaxEditor;
-using ActiproSoftware.Shared;
 using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Menus;
 

@@ -60,7 +60,7 @@ namespace EasyCSharp {
 			if (path != "") {
 				try {
 					FileInfo info = new FileInfo(path);
-					ProjectFile file = new ProjectFile(ProjectFileType.Source);
+					ProjectFile file = new ProjectFile(ProjectFileType.Code);
 					file.FileName = info.Name;
 					file.FilePath = info.DirectoryName + "\\";
 					application = new ECSApplication(file, dll);
@@ -71,7 +71,7 @@ namespace EasyCSharp {
 		}
 
 		private static void OpenNothing() {
-			application = new ECSApplication(new ProjectFile(ProjectFileType.Source), dll);
+			application = new ECSApplication(new ProjectFile(ProjectFileType.Code), dll);
 		}
 
 		

@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EasyCSharp.Tests {
+	/// <summary>
+	/// Starts the real program (003's EntryPoint.Main) on an STA thread, the way a user starts it,
+	/// and reaches the ECSApplication that its main window holds.
+	/// </summary>
+	public class ProgramHost : IDisposable {
+		public static readonly string ExeFolder = Path.GetDirectoryName(Application.ExecutablePath);
+		public static readonly string ConfigPath = Path.Combine(ExeFolder, "ECSConfig.config");
+		readonly Thread thread;
+		public readonly MainForm Form;
+		public readonly ECSApplication App;
+
+		public ProgramHost(params string[] args) : this(true, args) { }
+
+		public ProgramHost(bool writeConfig, params string[] args) {
+			if (writeConfig && !File.Exists(ConfigPath)) {
+				ECSConfig config = new ECSConfig();
+				config.FrameworkPath = System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory();
+				config.Set(config.FrameworkPath);
+				config.SaveConfig(ConfigPath);
+			}
+			MethodInfo main = typeof(EntryPoint).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+			thread = new Thread(() => main.Invoke(null, new object[] { args }));
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.IsBackground = true;
+			thread.Start();
+			if (!writeConfig) return;
+			Form = WaitFor<MainForm>();
+			App = (ECSApplication)typeof(MainForm).GetField("_application", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+		}
+
+		/// <summary>Waits for an open form of type T (the main window, a dialog, a message box).</summary>
+		public static T WaitFor<T>(Func<T, bool> match = null) where T : Form {
+			for (int i = 0; i < 600; i++) {
+				try {
+					foreach (Form f in Application.OpenForms)
+						if (f is T && f.Visible && (match == null || match((T)f))) return (T)f;
+				}
+				catch (InvalidOperationException) { }
+				Thread.Sleep(50);
+			}
+			throw new TimeoutException("no " + typeof(T).Name + " opened");
+		}
+
+		/// <summary>Clicks the button with the given text on the open modal dialog whose title is given.</summary>
+		public static void Answer(string title, string button) {
+			Form f = WaitFor<Form>(x => x.Text == title && !(x is MainForm));
+			f.Invoke((MethodInvoker)delegate {
+				foreach (Control c in AllControls(f))
+					if (c is Button && c.Text.Replace("&", "") == button) { ((Button)c).PerformClick(); return; }
+				throw new InvalidOperationException("no button " + button);
+			});
+		}
+
+		public static System.Collections.Generic.IEnumerable<Control> AllControls(Control parent) {
+			foreach (Control c in parent.Controls) {
+				yield return c;
+				foreach (Control d in AllControls(c)) yield return d;
+			}
+		}
+
+		public void Run(Action action) { Form.Invoke(action); }
+
+		public T Get<T>(Func<T> func) { return (T)Form.Invoke(func); }
+
+		/// <summary>Starts an action that opens a modal dialog, without waiting for it to return.</summary>
+		public void Begin(Action action) { Form.BeginInvoke(action); }
+
+		public SuperTextBoxPage Page { get { return Get(() => App.TabControlInfo.SelectedTab as SuperTextBoxPage); } }
+
+		/// <summary>Lets the program finish what it queued on its window.</summary>
+		public void Settle() { Run(() => Application.DoEvents()); }
+
+		public bool Exited(int ms) { return thread.Join(ms); }
+
+		public void Dispose() {
+			if (thread.Join(0)) return;
+			try {
+				Run(() => { App.ProjectInfo = null; App.TabControlInfo.TabPages.Clear(); Form.Close(); });
+			}
+			catch (ObjectDisposedException) { }
+			catch (InvalidOperationException) { }
+			thread.Join(10000);
+		}
+
+		public static string TempFolder() {
+			string d = Path.Combine(Path.GetTempPath(), "ecs-test-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+			Directory.CreateDirectory(d);
+			return d;
+		}
+	}
+}
