@@ -92,6 +92,8 @@ namespace EasyCSharp
 			// The target option is the enum name of the project type.
 			listDictionary.Add("target", compilertype.ToString());
 			errinfo = Compiler.Compile(hehe, sources, exepath, references, listDictionary);
+			// The list and the dialog belong to the window's thread (under Mono a dialog shown from this worker leaves the window disabled).
+			_application.MainFormInfo.Invoke((MethodInvoker)delegate {
 			_application.ErrorListViewInfo.Show(errinfo);
 			// The program runs only when debugging was asked and the build succeeded. In the
 			// command-line case it runs only if the dialog reports IsOk.
@@ -103,6 +105,7 @@ namespace EasyCSharp
 					if (f.IsOk == true) Process.Start(exepath, f.CommandLine);
 				}
 				else Process.Start(exepath);
+			});
 		}
 	}
 

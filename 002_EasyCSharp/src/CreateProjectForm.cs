@@ -62,17 +62,17 @@ namespace EasyCSharp {
 
 			browse.Top=30;
 			browse.Left=340;
-			browse.Height=20;
+			browse.Height=23;
 			browse.Width=80;
 
 			ok.Top=65;
 			ok.Left=130;
-			ok.Height=20;
+			ok.Height=23;
 			ok.Width=60;
 
 			cancel.Top=65;
 			cancel.Left=220;
-			cancel.Height=20;
+			cancel.Height=23;
 			cancel.Width=60;
 
 			browse.Click+=new EventHandler(_browse);
@@ -100,12 +100,12 @@ namespace EasyCSharp {
 				return;
 			}
 			isok=true;
-			this.Hide();
+			this.Close();
 		}
 
 		private void _cancel(object sender,EventArgs e) {
 			isok=false;
-			this.Hide();
+			this.Close();
 		}
 
 		public bool IsOK {

@@ -499,8 +499,8 @@ namespace EasyCSharp
 			{
 				SuperTextBoxPage stop=new SuperTextBoxPage(_file,Language.CSharp,this);
 				// New untitled pages are numbered from _count1, which starts at 1 and rises on
-				// every new page. Numbers are never reused.
-				stop.Title=stop.Title+_count1.ToString();
+				// every new page. Numbers are never reused; a file opened at the start keeps its name.
+				if(!stop.HasFile) stop.Title=stop.Title+_count1.ToString();
 				_count1++;
 				this._tab.TabPages.Add(stop);
 				this._form.Text="EasyCSharp 2.0 - ["+stop.Title+"]";				
@@ -821,10 +821,10 @@ namespace EasyCSharp
 					for(int i=0;i<_tab.TabPages.Count;i++)
 						(_tab.TabPages[i] as SuperTextBoxPage).ProjectFileInfo.Editing=true;
 					this._project.SaveProject();
-					Application.Exit();
+					Application.ExitThread();
 				}
 				else if(result==DialogResult.No)
-					Application.Exit();
+					Application.ExitThread();
 				else
 					return false;
 			}
@@ -839,7 +839,7 @@ namespace EasyCSharp
 					}
 				// With no modified pages, the application exits without asking.
 				if(saveok)
-					Application.Exit();
+					Application.ExitThread();
 				else
 				{
 					DialogResult result=MessageBox.Show("File has changed ! Would you like to save it","Exit",MessageBoxButtons.YesNoCancel,MessageBoxIcon.Information,MessageBoxDefaultButton.Button1);
@@ -849,10 +849,10 @@ namespace EasyCSharp
 						SaveAllFiles();
 						if(!this._saveallok)
 							return false;
-						Application.Exit();
+						Application.ExitThread();
 					}
 					else if(result==DialogResult.No)
-						Application.Exit();
+						Application.ExitThread();
 					else if(result==DialogResult.Cancel)
 						return false;
 				}

@@ -459,7 +459,7 @@ namespace EasyCSharp {
 				_page.editor.Document.SaveFile(_projectfile.FilePath+_projectfile.FileName,ActiproSoftware.SyntaxEditor.LineEndStyle.WindowsCRLF);
 				_hassaved=true;
 				_inProject=false;
-				Hide();
+				Close();
 			}
 		}
 
@@ -483,13 +483,13 @@ namespace EasyCSharp {
 				_page.editor.Document.SaveFile(_projectfile.FilePath+_projectfile.FileName,ActiproSoftware.SyntaxEditor.LineEndStyle.WindowsCRLF);
 				_hassaved=true;
 				_inProject=true;
-				Hide();
+				Close();
 			}
 		}
 
 		private void _cancel(object sender,EventArgs e) {
 			_hassaved=false;
-			Hide();
+			Close();
 		}
 
 		private void _changepath(Crownwood.DotNetMagic.Controls.TreeControl tc,Crownwood.DotNetMagic.Controls.NodeEventArgs e) {

@@ -60,7 +60,7 @@ namespace ActiproSoftware.SyntaxEditor {
 
 		public void Show(int offset) {
 			this.offset = offset;
-			ed.ShowTip(label, string.Join("<br/><br/>", Info.ToArray()), ed.PointAt(offset));
+			ed.ShowTip(label, string.Join("<br/><br/>", Info.ToArray()), ed.LineAt(offset), false);
 		}
 
 		internal bool Hide() {
@@ -183,9 +183,7 @@ namespace ActiproSoftware.SyntaxEditor {
 			box.Items.Clear();
 			foreach (IntelliPromptMemberListItem i in shown) box.Items.Add(i.text);
 			box.EndUpdate();
-			Point p = ed.PointAt(start);
-			if (p.Y + box.Height > ed.Height) p.Y = Math.Max(0, p.Y - box.Height - ed.Font.Height - 4);
-			box.Location = p;
+			box.Location = ed.Place(box.Size, ed.LineAt(start), false);
 			box.Visible = true;
 			box.BringToFront();
 			CaretMoved(caret);
@@ -237,7 +235,7 @@ namespace ActiproSoftware.SyntaxEditor {
 		void ShowDescription() {
 			int i = box.SelectedIndex;
 			if (i < 0 || string.IsNullOrEmpty(shown[i].Description)) tip.Visible = false;
-			else ed.ShowTip(tip, shown[i].Description, new Point(box.Right + 2, box.Top + (i - box.TopIndex) * box.ItemHeight));
+			else ed.ShowTip(tip, shown[i].Description, box.Bounds, true);
 		}
 
 		public void AddReflectionForTypeMembers(Type type, IntelliPromptTypeMemberFlags flags) {

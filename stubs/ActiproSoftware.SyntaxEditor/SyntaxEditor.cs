@@ -173,12 +173,13 @@ namespace ActiproSoftware.SyntaxEditor {
 
 		internal void SelectionMoved() {
 			Box b = document.box;
-			if (b.SelectionStart == selStart && b.SelectionLength == selLength) return;
+			int length = SelectedView.Selection.Length;
+			if (b.SelectionStart == selStart && length == selLength) return;
 			selStart = b.SelectionStart;
-			selLength = b.SelectionLength;
+			selLength = length;
 			string t = document.Text;
 			int caret = selStart + selLength, line = document.LineOf(caret), start = document.LineStart(caret), column = 0;
-			for (int i = start; i < caret; i++) column = t[i] == '\t' ? column / 4 * 4 + 4 : column + 1;
+			for (int i = start; i < caret; i++) column = t[i] == '\t' ? column / 8 * 8 + 8 : column + 1;
 			IntelliPrompt.CaretMoved(caret);
 			if (highlight && line != caretLine) b.Invalidate();
 			caretLine = line;
@@ -219,7 +220,7 @@ namespace ActiproSoftware.SyntaxEditor {
 			if (hoverIndex < 0 || hoverIndex >= document.Text.Length) return;
 			TokenMouseEventArgs a = new TokenMouseEventArgs(document.TokenAt(hoverIndex), MouseButtons.None, hoverPoint.X, hoverPoint.Y);
 			if (TokenMouseHover != null) TokenMouseHover(this, a);
-			if (!string.IsNullOrEmpty(a.ToolTipText)) ShowTip(hoverTip, a.ToolTipText, new Point(hoverPoint.X + document.box.Left, hoverPoint.Y + document.box.Top + 20));
+			if (!string.IsNullOrEmpty(a.ToolTipText)) ShowTip(hoverTip, a.ToolTipText, new Rectangle(hoverPoint.X + document.box.Left, hoverPoint.Y + document.box.Top, 0, 20), false);
 		}
 
 		internal bool TokenMouseDownAt(Point p, MouseButtons button) {
@@ -250,19 +251,24 @@ namespace ActiproSoftware.SyntaxEditor {
 			return l;
 		}
 
-		// Shows markup (<b>, <br/>, entities) as plain text.
-		internal void ShowTip(Label l, string markup, Point p) {
+		// Shows markup (<b>, <br/>, entities) as plain text below the anchor, or above it when there is no room below; with right, beside it when there is room.
+		internal void ShowTip(Label l, string markup, Rectangle anchor, bool right) {
 			l.Text = WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(markup, @"<br\s*/?>", "\n"), "<[^>]*>", ""));
-			l.Location = new Point(Math.Max(0, Math.Min(p.X, Width - l.PreferredSize.Width)), p.Y);
+			l.Location = Place(l.PreferredSize, anchor, right);
 			l.Visible = true;
 			l.BringToFront();
 		}
 
-		// The point just below the character at offset, in the editor's coordinates.
-		internal Point PointAt(int offset) {
+		internal Point Place(Size s, Rectangle anchor, bool right) {
+			if (right && anchor.Right + 2 + s.Width <= Width) return new Point(anchor.Right + 2, anchor.Top);
+			return new Point(Math.Max(0, Math.Min(anchor.Left, Width - s.Width)), anchor.Bottom + 2 + s.Height <= Height ? anchor.Bottom + 2 : Math.Max(0, anchor.Top - s.Height - 2));
+		}
+
+		// The line box of the character at offset, in the editor's coordinates.
+		internal Rectangle LineAt(int offset) {
 			Box b = document.box;
 			Point p = b.GetPositionFromCharIndex(offset);
-			return new Point(p.X + b.Left, p.Y + b.Top + b.Font.Height + 2);
+			return new Rectangle(p.X + b.Left, p.Y + b.Top, 0, b.Font.Height);
 		}
 	}
 

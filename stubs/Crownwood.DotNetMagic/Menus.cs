@@ -35,13 +35,9 @@ namespace Crownwood.DotNetMagic.Menus {
 		public bool Visible { set { Item.Available = value; } }
 		public bool Checked { set { ((ToolStripMenuItem)Item).Checked = value; } }
 
-		public bool Enabled {
-			get { return _enabled; }
-			set { Item.Enabled = _enabled = value; }
-		}
+		public bool Enabled { set { Item.Enabled = _enabled = value; } }
 
 		public Shortcut Shortcut {
-			get { return _shortcut; }
 			set {
 				_shortcut = value;
 				((ToolStripMenuItem)Item).ShortcutKeyDisplayString = new KeysConverter().ConvertToString((Keys)value);

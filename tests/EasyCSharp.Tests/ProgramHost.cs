@@ -28,7 +28,7 @@ namespace EasyCSharp.Tests {
 				config.SaveConfig(ConfigPath);
 			}
 			MethodInfo main = typeof(EntryPoint).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-			thread = new Thread(() => main.Invoke(null, new object[] { args }));
+			thread = new Thread(() => main.Invoke(null, new object[] { args }), 64 << 20);
 			thread.SetApartmentState(ApartmentState.STA);
 			thread.IsBackground = true;
 			thread.Start();

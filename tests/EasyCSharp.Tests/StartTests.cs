@@ -22,7 +22,7 @@ namespace EasyCSharp.Tests {
 			}
 			ECSConfig config = ECSConfig.LoadConfig(ProgramHost.ConfigPath);
 			string runtime = System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory();
-			Assert.Equal(Path.GetFullPath(runtime), Path.GetFullPath(config.FrameworkPath.Replace('\\', '/')));
+			Assert.Equal(runtime.TrimEnd('/'), config.FrameworkPath.Replace('\\', '/').TrimEnd('/'));
 			Assert.Equal(7, config.References.Count);
 			for (int i = 0; i < 7; i++)
 				Assert.True(File.Exists((config.References[i].FilePath + config.References[i].FileName).Replace('\\', '/')), config.References[i].FileName);
