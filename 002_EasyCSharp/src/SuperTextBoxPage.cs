@@ -245,9 +245,6 @@ namespace EasyCSharp
 			this.editor.Anchor = AnchorStyles.Left | AnchorStyles.Bottom| AnchorStyles.Top ;
 			this.editor.Dock=DockStyle.Fill;
 
-			// The language file name is built from the language enum's name, for example
-			// "CSharp.xml" in the Languages folder.
-			editor.Document.LoadLanguageFromXml(rootPath+@"Languages\" + language.ToString() +".xml",0);
 			
 			
 			// Set indenting
@@ -264,6 +261,10 @@ namespace EasyCSharp
 			this.editor.DocumentSyntaxLanguageLoading+=new SyntaxLanguageEventHandler(editor_DocumentSyntaxLanguageLoading);
 			this.editor.TokenMouseDown+=new TokenMouseEventHandler(editor_TokenMouseDown);
 			this.editor.Trigger+=new TriggerEventHandler(editor_Trigger);
+			// Loaded once the page listens, so its language-loading handlers run.
+			// The language file name is built from the language enum's name, for example
+			// "CSharp.xml" in the Languages folder.
+			editor.Document.LoadLanguageFromXml(rootPath+@"Languages\" + language.ToString() +".xml",0);
 			// Any change to the document marks the tab as modified, including the text set while
 			// loading a file.
 			this.editor.Document.TextChanged+=new DocumentModificationEventHandler(change);

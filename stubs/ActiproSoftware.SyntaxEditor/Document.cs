@@ -167,6 +167,7 @@ namespace ActiproSoftware.SyntaxEditor {
 			string removed = last.Substring(p, last.Length - p - e), inserted = now.Substring(p, now.Length - p - e);
 			UndoRedo.Record(p, removed, inserted, typing);
 			int line = LineOf(p), lines = Count(inserted) - Count(removed), delta = inserted.Length - removed.Length;
+			Outlining.Shift(p, removed.Length, delta);
 			foreach (Indicator i in indicators)
 				if (i.line < 0 && i.offset >= p + removed.Length) i.offset += delta;
 				else if (i.line > line) i.line = Math.Max(line, i.line + lines);

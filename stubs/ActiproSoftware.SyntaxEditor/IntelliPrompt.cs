@@ -234,7 +234,7 @@ namespace ActiproSoftware.SyntaxEditor {
 
 		void ShowDescription() {
 			int i = box.SelectedIndex;
-			if (i < 0 || string.IsNullOrEmpty(shown[i].Description)) tip.Visible = false;
+			if (i < 0 || !box.Visible || string.IsNullOrEmpty(shown[i].Description)) tip.Visible = false;
 			else ed.ShowTip(tip, shown[i].Description, box.Bounds, true);
 		}
 

@@ -35,6 +35,9 @@ namespace ActiproSoftware.SyntaxEditor {
 
 		internal void Refresh() { built = -1; }
 
+		// Moves the nodes after an edit at offset that replaced removed characters by removed + delta.
+		internal void Shift(int offset, int removed, int delta) { root.Shift(offset + removed, delta); }
+
 		void Build() {
 			Dictionary<int, bool> expanded = new Dictionary<int, bool>();
 			root.Collect(expanded);
@@ -59,7 +62,7 @@ namespace ActiproSoftware.SyntaxEditor {
 		internal OutliningNode parent;
 		internal OutliningNode(int start, int end) { StartOffset = start; EndOffset = end; Expanded = true; }
 
-		public int StartOffset { get; private set; }
+		public int StartOffset { get; internal set; }
 		public int EndOffset { get; internal set; }
 		public bool Expanded { get; set; }
 		public int Count { get { return nodes.Count; } }
@@ -86,6 +89,14 @@ namespace ActiproSoftware.SyntaxEditor {
 			n.parent = this;
 			int i = nodes.FindIndex(c => c.StartOffset > n.StartOffset);
 			nodes.Insert(i < 0 ? nodes.Count : i, n);
+		}
+
+		internal void Shift(int from, int delta) {
+			foreach (OutliningNode n in nodes) {
+				if (n.StartOffset >= from) n.StartOffset += delta;
+				if (n.EndOffset >= from) n.EndOffset += delta;
+				n.Shift(from, delta);
+			}
 		}
 
 		internal void Collect(Dictionary<int, bool> expanded) {

@@ -75,7 +75,7 @@ namespace ActiproSoftware.SyntaxEditor {
 		public event SyntaxLanguageEventHandler DocumentSyntaxLanguageLoading;
 		public event SmartIndentEventHandler SmartIndent;
 		public event IndicatorMarginClickEventHandler IndicatorMarginClick;
-		public event IncrementalSearchEventHandler IncrementalSearch;
+		public event IncrementalSearchEventHandler IncrementalSearch { add {} remove {} }
 		public event TriggerEventHandler Trigger;
 		public event SelectionEventHandler SelectionChanged;
 
@@ -125,9 +125,8 @@ namespace ActiproSoftware.SyntaxEditor {
 				d.Replace(at, length, "\n" + new string('\t', Math.Max(0, s.IndentAmount)));
 			} else d.Replace(at, length, c.ToString(), word);
 			if (c == ')') IntelliPrompt.InfoTip.Hide();
-			string key = d.TokenAt(at).Key;
 			foreach (Trigger t in d.Language.triggers)
-				if (t.character == c && (t.inKeys.Length == 0 || Array.IndexOf(t.inKeys, key) >= 0) && Trigger != null) Trigger(this, new TriggerEventArgs(t));
+				if (t.character == c && (t.inKeys.Length == 0 || Array.IndexOf(t.inKeys, d.TokenAt(at).Key) >= 0) && Trigger != null) Trigger(this, new TriggerEventArgs(t));
 			return true;
 		}
 

@@ -85,10 +85,10 @@ namespace ActiproSoftware.SyntaxEditor {
 	public class Selection {
 		SyntaxEditor ed;
 		internal Selection(SyntaxEditor editor) { ed = editor; }
-		// Mono's RichTextBox counts each line end twice in SelectionLength.
 		Box B { get { return ed.Document.box; } }
 
 		public void SelectAll() { ed.Select(0, ed.Document.Text.Length); }
+		// Mono's RichTextBox counts each line end twice in SelectionLength.
 		public int Length { get { return B.SelectedText.Length; } }
 		public int FirstOffset { get { return B.SelectionStart; } }
 		public int EndOffset { get { return B.SelectionStart + Length; } }
