@@ -35,7 +35,7 @@ namespace EasyCSharp {
 
 			ok.Top=55;
 			ok.Left=115;
-			ok.Height=20;
+			ok.Height=23;
 			ok.Width=60;
 
 			base.Controls.Add(this.caption);

@@ -69,6 +69,8 @@ namespace EasyCSharp
 				// 60.
 				b.Top = num * 20;
 				b.Height = 20;
+				// Mono draws no text on a button this low unless its padding makes room.
+				b.Padding = new Padding(0, -3, 0, -3);
 				b.Width = p2.Width;
 				p2.Controls.Add(b);
 				num++;

@@ -92,7 +92,7 @@ namespace EasyCSharp
 			// The target option is the enum name of the project type.
 			listDictionary.Add("target", compilertype.ToString());
 			errinfo = Compiler.Compile(hehe, sources, exepath, references, listDictionary);
-			// The list and the dialog belong to the window's thread (under Mono a dialog shown from this worker leaves the window disabled).
+			// The list is filled and the dialog shown on the window's thread: under Mono, filling it from this worker races its painting and ends the program.
 			_application.MainFormInfo.Invoke((MethodInvoker)delegate {
 			_application.ErrorListViewInfo.Show(errinfo);
 			// The program runs only when debugging was asked and the build succeeded. In the

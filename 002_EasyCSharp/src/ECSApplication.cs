@@ -568,7 +568,7 @@ namespace EasyCSharp
 					this.SaveAllFiles();
 					if(!this._saveallok)
 						return false;
-					this._project.SaveProject();
+					this.SaveProject();
 				}
 				else if(result==DialogResult.Cancel)
 					return false;
@@ -795,7 +795,12 @@ namespace EasyCSharp
 		{
 			try
 			{
+				// Under Mono the preview keeps a PrintController the document already has (Print's, so it prints instead)
+				// and leaves its own on it (so Print only previews again): it gets a plain one and Print's comes back.
+				System.Drawing.Printing.PrintController c=this._print.PrintController;
+				this._print.PrintController=new System.Drawing.Printing.StandardPrintController();
 				this._printpreview.ShowDialog();
+				this._print.PrintController=c;
 			}
 			catch
 			{
@@ -1468,17 +1473,23 @@ namespace EasyCSharp
 			// when it is missing.
 			string path=new FileInfo(Application.ExecutablePath).Directory.FullName+"\\Help.html";
 			if(File.Exists(path))
-				System.Diagnostics.Process.Start(path);
+				Open(path);
 			else
-				System.Diagnostics.Process.Start("http://www.site.example/easycsharp/help.html");
+				Open("http://www.site.example/easycsharp/help.html");
 		}
 		public void FeedBack()
 		{
-			System.Diagnostics.Process.Start("mailto:feedback@site.example");
+			Open("mailto:feedback@site.example");
 		}
 		public void WebSite()
 		{
-			System.Diagnostics.Process.Start("http://www.site.example");
+			Open("http://www.site.example");
+		}
+		// Mono 6.8's shell execute finds xdg-open on PATH but never runs it and throws, so the desktop's opener is then run by name.
+		public static void Open(string target)
+		{
+			try { System.Diagnostics.Process.Start(target); }
+			catch(System.ComponentModel.Win32Exception) { System.Diagnostics.Process.Start("xdg-open","\""+target.Replace('\\','/')+"\""); }
 		}
 		public void About()
 		{

@@ -181,12 +181,12 @@ namespace EasyCSharp {
 
 			ok.Top=65;
 			ok.Left=110;
-			ok.Height=20;
+			ok.Height=22;
 			ok.Width=60;
 
 			cancel.Top=65;
 			cancel.Left=200;
-			cancel.Height=20;
+			cancel.Height=22;
 			cancel.Width=60;
 
 			ok.Click+=new EventHandler(_ok);
@@ -201,17 +201,17 @@ namespace EasyCSharp {
 		}
 
 		/// <summary>
-		/// Hide rather than Close, so the form and its text stay readable by the caller after the
-		/// dialog returns.
+		/// Close ends the dialog (under Mono, Hide leaves the other windows disabled); a form shown
+		/// with ShowDialog is not disposed, so its text stays readable by the caller.
 		/// </summary>
 		private void _ok(object sender,EventArgs e) {
 			isok=true;
-			this.Hide();
+			this.Close();
 		}
 
 		private void _cancel(object sender,EventArgs e) {
 			isok=false;
-			this.Hide();
+			this.Close();
 		}
 
 		public string CommandLine {
@@ -280,12 +280,12 @@ namespace EasyCSharp {
 
 			ok.Top=40;
 			ok.Left=110;
-			ok.Height=20;
+			ok.Height=22;
 			ok.Width=60;
 
 			cancel.Top=40;
 			cancel.Left=210;
-			cancel.Height=20;
+			cancel.Height=22;
 			cancel.Width=60;
 
 			base.Controls.Add(this.caption);
@@ -314,12 +314,12 @@ namespace EasyCSharp {
 
 		private void _ok(object sender, EventArgs e) {
 			isok=true;
-			this.Hide();
+			this.Close();
 		}
 
 		private void _cancel(object sender, EventArgs e) {
 			isok=false;
-			this.Hide();
+			this.Close();
 		}
 	}	
 	/// <summary>
@@ -392,6 +392,9 @@ namespace EasyCSharp {
 			l2.Width=70;
 
 			tbpath.Enabled=false;
+			// The project's root folder is taken until another is picked.
+			_base=dn;
+			tbpath.Text=dir.DirectoryPath+dir.DirectoryName+@"\";
 
 			tbpath.Top=420; 
 			tbpath.Left=70;
@@ -470,8 +473,7 @@ namespace EasyCSharp {
 		}
 
 		private void _ok(object sender,EventArgs e) {
-			// Only an empty name is rejected. If no node was picked, the path box is still empty
-			// and the file is saved under the bare name.
+			// Only an empty name is rejected.
 			if(tbname.Text=="") {
 				MessageBox.Show("File Name is needed!","Save File",MessageBoxButtons.OK,MessageBoxIcon.Information);
 			}

@@ -50,7 +50,7 @@ namespace EasyCSharp
 				// The new name is built from the project Count. For example, Count 3 and "a.cs"
 				// give "Copy3 of a.cs". The target path is the directory's path plus its name plus
 				// a backslash.
-				ProjectFile newProFile1 = _OldFileNode.ProjectFileInfo.Copy(newProDir1.DirectoryPath + newProDir1.DirectoryName + "\\", "Copy" + _project.Count + " of " + _OldFileNode.ProjectFileInfo.FileName);
+				ProjectFile newProFile1 = _OldFileNode.ProjectFileInfo.Copy(newProDir1.DirectoryPath + newProDir1.DirectoryName + "\\", "Copy" + _project.Count++ + " of " + _OldFileNode.ProjectFileInfo.FileName);
 				newProDir1.FileCollection.Add(newProFile1);
 				newDirNode1.Nodes.Add(new FileNode(newProFile1));
 				_project.DealFile(newProFile1);

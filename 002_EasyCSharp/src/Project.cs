@@ -205,9 +205,11 @@ namespace EasyCSharp {
                 XmlSerializer ser = new XmlSerializer(typeof(Project));
                 Project project = (Project)ser.Deserialize(fs);
                 fs.Close();
-                // The flat lists are cleared and rebuilt from the tree so each file object is
-                // shared between the tree and the lists.
-                project.DLLFiles.Clear();
+                // The flat lists are rebuilt from the tree so each file object is shared between
+                // the tree and the lists; the default references, outside the project folder, stay.
+                for(int i = project.DLLFiles.Count - 1; i >= 0; i--)
+                    if(project.DLLFiles[i].FilePath.StartsWith(project.ProjectPath + project.ProjectName))
+                        project.DLLFiles.RemoveAt(i);
                 project.CodeFiles.Clear();
                 project.SetTypeFile(project.Directory);
                 return project;

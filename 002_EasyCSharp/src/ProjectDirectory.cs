@@ -37,7 +37,8 @@ namespace EasyCSharp {
         /// Directory.Delete has already removed them or the folder is only being excluded.
         /// </summary>
         void DealFiles(ProjectDirectory pd) {
-            for(int i = 0; i < pd.FileCollection.Count; i++)
+            // Backwards, since each file leaves the list as it goes.
+            for(int i = pd.FileCollection.Count - 1; i >= 0; i--)
                 pd.FileCollection[i].Delete(true);
             for(int i2 = 0; i2 < pd.DirectoryCollection.Count; i2++) {
                 this.DealFiles(pd.DirectoryCollection[i2]);

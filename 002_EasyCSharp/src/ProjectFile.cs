@@ -70,11 +70,11 @@ namespace EasyCSharp {
         }
         public ProjectFile Copy(string path, string name) {
             if(Exists()) {
-                // The copy is created empty; no contents are copied from this file.
                 ProjectFile newfile = new ProjectFile(_filetype);
                 newfile.FilePath = path;
                 newfile.FileName = name;
-                newfile.Create();
+                if(!File.Exists(path + name))
+                    File.Copy(_filepath + _filename, path + name);
                 return newfile;
             } else {
                 this.FileNotExist(this, new System.EventArgs());

@@ -629,7 +629,7 @@ namespace EasyCSharp
 
 							// Open browser to URL
 
-							System.Diagnostics.Process.Start(this.editor.Document.GetTokenText(e.Token));
+							ECSApplication.Open(this.editor.Document.GetTokenText(e.Token));
 						}
 						break;
 				}

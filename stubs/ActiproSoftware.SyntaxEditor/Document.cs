@@ -173,9 +173,12 @@ namespace ActiproSoftware.SyntaxEditor {
 				else if (i.line > line) i.line = Math.Max(line, i.line + lines);
 			last = now;
 			version++;
+			Marks();
 			if (TextChanged != null) TextChanged(this, new DocumentModificationEventArgs());
 			if (editor != null) editor.SelectionMoved();
 		}
+
+		internal void Marks() { if (editor != null) editor.margin.Invalidate(); }
 
 		static int Count(string s) {
 			int n = 0;

@@ -1,4 +1,4 @@
-// Stand-in for ActiproSoftware.SyntaxEditor (commercial, not served by any registry): bookmark and breakpoint indicators kept on lines and ranges (a model: no margin marks are drawn).
+// Stand-in for ActiproSoftware.SyntaxEditor (commercial, not served by any registry): bookmark and breakpoint indicators kept on lines and ranges (drawn in the editor's margin).
 using System.Collections.Generic;
 
 namespace ActiproSoftware.SyntaxEditor {
@@ -7,7 +7,7 @@ namespace ActiproSoftware.SyntaxEditor {
 		internal int line = -1, offset, length;
 		internal Indicator(string name) { this.name = name; CanNavigateTo = true; }
 		public bool CanNavigateTo { get; set; }
-		internal virtual void Added(List<Indicator> owner) {}
+		internal virtual void Added(Document d) {}
 		internal int FirstLine(Document d) { return line >= 0 ? line : d.LineOf(offset); }
 		internal bool OnLine(Document d, int l) { return line >= 0 ? line == l : d.LineOf(offset) <= l && l <= d.LineOf(offset + length); }
 	}
@@ -25,10 +25,10 @@ namespace ActiproSoftware.SyntaxEditor {
 	public class DisappearingIndicator : Indicator {
 		int milliseconds;
 		public DisappearingIndicator(int milliseconds) : base("Disappearing") { this.milliseconds = milliseconds; }
-		internal override void Added(List<Indicator> owner) {
+		internal override void Added(Document d) {
 			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
 			t.Interval = milliseconds;
-			t.Tick += delegate { t.Dispose(); owner.Remove(this); };
+			t.Tick += delegate { t.Dispose(); d.indicators.Remove(this); d.Marks(); };
 			t.Start();
 		}
 	}
@@ -54,13 +54,17 @@ namespace ActiproSoftware.SyntaxEditor {
 
 		void Add(Indicator indicator) {
 			doc.indicators.Add(indicator);
-			indicator.Added(doc.indicators);
+			indicator.Added(doc);
+			doc.Marks();
 		}
 
 		public bool Contains(string name) { return IndexOf(name) >= 0; }
 		public int IndexOf(string name) { return Items.FindIndex(i => i.name == name); }
 		public Indicator this[int index] { get { return Items[index]; } }
 		public void Clear() { Clear(null); }
-		public void Clear(string name) { foreach (Indicator i in Items.FindAll(i => name == null || i.name == name)) doc.indicators.Remove(i); }
+		public void Clear(string name) {
+			foreach (Indicator i in Items.FindAll(i => name == null || i.name == name)) doc.indicators.Remove(i);
+			doc.Marks();
+		}
 	}
 }

@@ -1,7 +1,10 @@
 // Stand-in for ActiproSoftware.SyntaxEditor (commercial, not served by any registry): the editor control, a RichTextBox with a narrow indicator margin, that raises the typing, token, paste and selection events.
 using System;
+using System.Collections;
 using System.Drawing;
 using System.Net;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
@@ -10,17 +13,18 @@ namespace ActiproSoftware.SyntaxEditor {
 		static ImageList images;
 		Document document;
 		Label hoverTip;
+		internal Panel margin = new Panel();
 		System.Windows.Forms.Timer hover = new System.Windows.Forms.Timer();
 		Point hoverPoint;
 		int hoverIndex = -1, selStart = -1, selLength = -1, caretLine = -1;
 		bool highlight;
 
 		public SyntaxEditor() {
-			Panel margin = new Panel();
 			margin.Width = 16;
 			margin.Dock = DockStyle.Left;
 			margin.BackColor = SystemColors.ControlLight;
 			margin.MouseDown += delegate { if (IndicatorMarginClick != null) IndicatorMarginClick(this, new IndicatorMarginClickEventArgs()); };
+			margin.Paint += PaintMargin;
 			Controls.Add(margin);
 			Font = new Font(FontFamily.GenericMonospace, 10f);
 			hoverTip = MakeTip();
@@ -87,6 +91,21 @@ namespace ActiproSoftware.SyntaxEditor {
 		protected override void OnContextMenuChanged(EventArgs e) {
 			base.OnContextMenuChanged(e);
 			document.box.ContextMenu = ContextMenu;
+		}
+
+		protected override void OnInvalidated(InvalidateEventArgs e) {
+			base.OnInvalidated(e);
+			margin.Invalidate();
+		}
+
+		// Bookmarks as bars (grey when not navigable), breakpoints as red dots, on the first line of each.
+		void PaintMargin(object sender, PaintEventArgs e) {
+			Box b = document.box;
+			foreach (Indicator i in document.indicators) {
+				int y = b.GetPositionFromCharIndex(document.OffsetOfLine(i.FirstLine(document))).Y;
+				if (i is BookmarkIndicator) e.Graphics.FillRectangle(i.CanNavigateTo ? Brushes.SteelBlue : Brushes.Silver, 3, y + 1, 10, b.Font.Height - 2);
+				else e.Graphics.FillEllipse(i is BreakpointIndicator ? Brushes.Firebrick : Brushes.Gold, 3, y + 2, 10, 10);
+			}
 		}
 
 		protected override void OnGotFocus(EventArgs e) {
@@ -238,22 +257,20 @@ namespace ActiproSoftware.SyntaxEditor {
 
 		internal Label MakeTip() {
 			Label l = new Label();
-			l.AutoSize = true;
 			l.UseMnemonic = false;
 			l.BorderStyle = BorderStyle.FixedSingle;
 			l.BackColor = SystemColors.Info;
 			l.ForeColor = SystemColors.InfoText;
-			l.MaximumSize = new Size(500, 0);
-			l.Padding = new Padding(2);
 			l.Visible = false;
 			Controls.Add(l);
 			return l;
 		}
 
-		// Shows markup (<b>, <br/>, entities) as plain text below the anchor, or above it when there is no room below; with right, beside it when there is room.
+		// Shows markup (<b>, <br/>, entities) as plain text, wrapped at 500 pixels, below the anchor, or above it when there is no room below; with right, beside it when there is room.
 		internal void ShowTip(Label l, string markup, Rectangle anchor, bool right) {
 			l.Text = WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(markup, @"<br\s*/?>", "\n"), "<[^>]*>", ""));
-			l.Location = Place(l.PreferredSize, anchor, right);
+			l.Size = TextRenderer.MeasureText(l.Text, l.Font, new Size(496, 0), TextFormatFlags.WordBreak) + new Size(6, 4);
+			l.Location = Place(l.Size, anchor, right);
 			l.Visible = true;
 			l.BringToFront();
 		}
@@ -276,6 +293,16 @@ namespace ActiproSoftware.SyntaxEditor {
 		internal int busy;
 		Keys keyData;
 
+		class NoKerning : Hashtable { public override void Add(object key, object value) {} }
+
+		// Mono counts each tab twice on a line once its font is marked as kerned (any tab after text marks it): no font gets marked.
+		static Box() {
+			Type line = typeof(RichTextBox).Assembly.GetType("System.Windows.Forms.Line");
+			if (line == null) return;
+			RuntimeHelpers.RunClassConstructor(line.TypeHandle);
+			line.GetField("kerning_fonts", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new NoKerning());
+		}
+
 		public Box() {
 			WordWrap = false;
 			AcceptsTab = true;
@@ -290,6 +317,11 @@ namespace ActiproSoftware.SyntaxEditor {
 		protected override void OnTextChanged(EventArgs e) {
 			base.OnTextChanged(e);
 			if (busy == 0) document.Changed(false);
+		}
+
+		protected override void OnVScroll(EventArgs e) {
+			base.OnVScroll(e);
+			document.Marks();
 		}
 
 		protected override void OnSelectionChanged(EventArgs e) {

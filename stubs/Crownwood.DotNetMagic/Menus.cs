@@ -32,7 +32,13 @@ namespace Crownwood.DotNetMagic.Menus {
 		public event CommandHandler PopupStart;
 		public MenuCommandCollection MenuCommands { get; private set; }
 		public Image Image { set { Item.Image = value; } }
-		public bool Visible { set { Item.Available = value; } }
+		// Mono does not lay out its strip again when an item hidden from the start comes back.
+		public bool Visible {
+			set {
+				Item.Available = value;
+				if (Item.Owner != null) Item.Owner.PerformLayout();
+			}
+		}
 		public bool Checked { set { ((ToolStripMenuItem)Item).Checked = value; } }
 
 		public bool Enabled { set { Item.Enabled = _enabled = value; } }
@@ -49,11 +55,11 @@ namespace Crownwood.DotNetMagic.Menus {
 		}
 
 		// Brings the enabled states up to date as if the menus holding this command were opened,
-		// then clicks it if it and all its parents are enabled.
+		// then clicks it if it and all its parents are shown and enabled.
 		internal void PerformShortcut() {
 			if (Parent != null) Parent.OnPopupStartChain();
 			for (MenuCommand c = this; c != null; c = c.Parent)
-				if (!c._enabled) return;
+				if (!c._enabled || !c.Item.Available) return;
 			if (Click != null) Click(this, EventArgs.Empty);
 		}
 
@@ -111,6 +117,13 @@ namespace Crownwood.DotNetMagic.Menus {
 			if (m.Msg != 0x100 && m.Msg != 0x104) return false;
 			Control target = Control.FromChildHandle(m.HWnd);
 			Form form = FindForm();
+			// Mono leaves the keys with a control that is gone after a dialog or the last page closes:
+			// they are this window's while no dialog is open.
+			if (target == null) {
+				foreach (Form f in Application.OpenForms)
+					if (f.Modal) return false;
+				target = form;
+			}
 			if (form == null || target == null || target.FindForm() != form) return false;
 			MenuCommand c = MenuCommands.Find((Keys)(int)m.WParam | Control.ModifierKeys);
 			if (c == null) return false;
@@ -155,6 +168,7 @@ namespace Crownwood.DotNetMagic.Menus {
 		// While the loop above runs, Mono leaves closing the menu to it: Escape or a mouse button
 		// pressed outside the menu closes it.
 		bool IMessageFilter.PreFilterMessage(ref Message m) {
+			if (!_strip.Visible) return false;
 			bool escape = m.Msg == 0x100 && (Keys)(int)m.WParam == Keys.Escape;
 			bool outside = (m.Msg == 0x201 || m.Msg == 0x204 || m.Msg == 0x207)
 				&& !(Control.FromHandle(m.HWnd) is ToolStripDropDown);
