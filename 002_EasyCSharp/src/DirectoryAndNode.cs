@@ -37,5 +37,16 @@ namespace EasyCSharp {
                 dn.Nodes.Add(fn);
             }
         }
+        /// <summary>
+        /// The node under dn that shows pd, or null.
+        /// </summary>
+        static public DirectoryNode FindNode(DirectoryNode dn, ProjectDirectory pd) {
+            if(dn.ProjectDirectoryInfo == pd) return dn;
+            for(int i = 0; i < dn.Nodes.Count; i++) {
+                DirectoryNode n = (object)dn.Nodes[i] as DirectoryNode;
+                if(n != null && (n = FindNode(n, pd)) != null) return n;
+            }
+            return null;
+        }
     }
 }

@@ -547,6 +547,9 @@ namespace EasyCSharp
 				Project project=Project.CreateNewProject(newworkpace.ProjectPath,newworkpace.ProjectName,type);
 				this.NewProject(project);
 			}
+			// Under Mono a message box it showed stays owned by it; left undisposed, the box's
+			// finalizer lays it out again once its font is gone and the exit crashes.
+			newworkpace.Dispose();
 		}
 		/// <summary>
 		/// 方法名：EndSave
@@ -736,7 +739,7 @@ namespace EasyCSharp
 				string savehtmlpath=savehtml.FileName;
 				(_tab.SelectedTab as SuperTextBoxPage).editor.Document.SaveFileAsHtml(savehtmlpath,HtmlExportType.ClassBased,LineEndStyle.Newline);
 				// Opens the exported file with its registered program once it is written.
-				System.Diagnostics.Process.Start(savehtmlpath);
+				Open(savehtmlpath);
 			}
 		}
 		/// <summary>
@@ -752,7 +755,7 @@ namespace EasyCSharp
 			{
 				string savertfpath=savertf.FileName;
 				(_tab.SelectedTab as SuperTextBoxPage).editor.Document.SaveFileAsRtf(savertfpath,(_tab.SelectedTab as SuperTextBoxPage).editor.Font,LineEndStyle.Newline);
-				System.Diagnostics.Process.Start(savertfpath);
+				Open(savertfpath);
 			}
 		}
 		/// <summary>

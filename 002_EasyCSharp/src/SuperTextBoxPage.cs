@@ -95,12 +95,16 @@ namespace EasyCSharp
 						DirectoryNode dirnode=saveasform.SelectedNode;
 						//project Add file
 						dirnode.ProjectDirectoryInfo.FileCollection.Add(this._projectfile);
+						// The form's tree is its own: the file joins the project's lists and tree too.
+						_application.ProjectInfo.DealFile(this._projectfile);
+						DirectoryAndNode.FindNode(_application.RootInfo,dirnode.ProjectDirectoryInfo).Nodes.Add(new FileNode(this._projectfile));
 					}
 					//choose save ,so refresh this file 
 					_application.SaveOK=true;
 					_hasfile=true;
 					ReTitle();
 				}
+				saveasform.Dispose();
 			}
 			else
 			{

@@ -23,7 +23,7 @@ namespace ActiproSoftware.SyntaxEditor {
 			return c;
 		}
 
-		// <SyntaxLanguage Key> with <Token Key Pattern [In]>, <Trigger Key Character [In]> and <AutoReplace Find Replace>; In names the token kinds the rule works inside.
+		// <SyntaxLanguage Key> with <Token Key Pattern [In]> and <Trigger Key Character [In]>; In names the token kinds the rule works inside.
 		internal static SyntaxLanguage Load(string path, int index) {
 			XmlDocument x = new XmlDocument();
 			x.Load(path);
@@ -40,8 +40,6 @@ namespace ActiproSoftware.SyntaxEditor {
 			l.main = new Regex(@"\G(?:" + string.Join("|", top.ToArray()) + ")", RegexOptions.ExplicitCapture);
 			foreach (XmlElement t in e.GetElementsByTagName("Trigger"))
 				l.triggers.Add(new Trigger(t.GetAttribute("Key"), t.GetAttribute("Character")[0], t.GetAttribute("In")));
-			foreach (XmlElement t in e.GetElementsByTagName("AutoReplace"))
-				l.AutoReplace.Add(new AutoReplaceEntry(t.GetAttribute("Find"), t.GetAttribute("Replace")));
 			return l;
 		}
 
