@@ -293,6 +293,9 @@ namespace ActiproSoftware.SyntaxEditor {
 		internal int busy;
 		Keys keyData;
 
+		// Mono gives a click no keyboard focus back once a dialog has closed.
+		protected override void OnMouseDown(MouseEventArgs e) { if (!Focused) Focus(); base.OnMouseDown(e); }
+
 		class NoKerning : Hashtable { public override void Add(object key, object value) {} }
 
 		// Mono counts each tab twice on a line once its font is marked as kerned (any tab after text marks it): no font gets marked.

@@ -18,7 +18,7 @@ namespace Microsoft.CSharp {
 	public class Compiler {
 		public static CompilerError[] Compile(string[] sourceTexts, string[] sourceTextNames, string target, string[] imports, IDictionary options) {
 			string kind = ((string)options["target"]).ToLower();
-			CompilerParameters cp = new CompilerParameters(imports, target);
+			CompilerParameters cp = new CompilerParameters(Array.ConvertAll(imports, r => r.Replace('\\', System.IO.Path.DirectorySeparatorChar)), target);
 			cp.GenerateExecutable = kind != "library";
 			cp.CompilerOptions = "/target:" + kind;
 			string[] texts = new string[sourceTexts.Length];

@@ -58,6 +58,8 @@ namespace EasyCSharp.Tests {
 					if (c is Button && c.Text.Replace("&", "") == button) { ((Button)c).PerformClick(); return; }
 				throw new InvalidOperationException("no button " + button);
 			});
+			// Waits for the dialog to go, so the next Answer cannot find it again.
+			for (int i = 0; i < 200 && !f.IsDisposed && f.Visible; i++) Thread.Sleep(50);
 		}
 
 		public static System.Collections.Generic.IEnumerable<Control> AllControls(Control parent) {
