@@ -23,7 +23,7 @@ namespace EasyCSharp.Tests {
 		public ProgramHost(bool writeConfig, params string[] args) {
 			if (writeConfig && !File.Exists(ConfigPath)) {
 				ECSConfig config = new ECSConfig();
-				config.FrameworkPath = System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory();
+				config.FrameworkPath = System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory().TrimEnd('/') + "/";
 				config.Set(config.FrameworkPath);
 				config.SaveConfig(ConfigPath);
 			}
