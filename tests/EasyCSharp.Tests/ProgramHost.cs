@@ -90,6 +90,10 @@ namespace EasyCSharp.Tests {
 			}
 			catch (ObjectDisposedException) { }
 			catch (InvalidOperationException) { }
+			if (thread.Join(10000)) return;
+			// A dialog left open keeps the program's loop alive: its thread's loops are ended, since
+			// a second program's window on another thread would wait on the same X events.
+			try { Form.BeginInvoke((MethodInvoker)Application.ExitThread); } catch (Exception) { }
 			thread.Join(10000);
 		}
 
