@@ -61,8 +61,9 @@ namespace EasyCSharp
 		private void openfile(object sender, EventArgs e)
 		{
 			// 如果选中1项，就打开相关的出错文件
+			// A row that names no file (an error of the whole build) opens nothing.
 			ListView.SelectedListViewItemCollection lvic = _application.ErrorListViewInfo.SelectedItems;
-			if (lvic.Count == 1)
+			if (lvic.Count == 1 && lvic[0].SubItems[3].Text != "")
 			{
 				// Column 3 of an error row holds the full path of the file.
 				string orginPath = lvic[0].SubItems[3].Text;

@@ -608,6 +608,9 @@ namespace EasyCSharp
 		/// <param name="project">工程</param>
 		private void NewProject(Project project)
 		{
+			// The tree panel made for the first project stays: its caption takes the new name.
+			if(!_FirstTime)
+				this._manager.GetDockingManager().Contents["Project - "+this._project.ProjectName].Title="Project - "+project.ProjectName;
 			this._project=project;
 			//进行DLL的检测
 			if(!project.AddedDll)

@@ -4,11 +4,14 @@ namespace EasyCSharp {
 
     public class ProjectDirectoryCollection : CollectionBase {
         /// <summary>
-        /// A missing, moved or deleted folder is dropped from this list.
+        /// A missing, moved or deleted folder is dropped from this list; the list a folder was
+        /// moved out of still hears its events and holds it no more, which is ignored.
         /// </summary>
         private void DirectoryNotExists(object sender, EventArgs e) {
-            ProjectDirectory pd = (ProjectDirectory)sender;
-            this.List.Remove(pd);
+            try {
+                ProjectDirectory pd = (ProjectDirectory)sender;
+                this.List.Remove(pd);
+            } catch { }
         }
         public void Add(ProjectDirectory directory) {
             directory.DirectoryNotExist += new EventHandler(DirectoryNotExists);

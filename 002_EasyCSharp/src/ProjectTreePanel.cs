@@ -65,7 +65,9 @@ namespace EasyCSharp
 		private void DirectoryNotExists(object sender, EventArgs e)
 		{
 			// 注意此处，不能用try，只能这样，找到父节点，删除自己
-			ParentNodes.Remove(this);
+			// A node that a move already took out of the tree has no parent nodes.
+			if (ParentNodes != null)
+				ParentNodes.Remove(this);
 		}
 
 		public ProjectDirectory ProjectDirectoryInfo { get { return _projectdirectory; } set { _projectdirectory = value; } }

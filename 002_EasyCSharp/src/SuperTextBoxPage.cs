@@ -75,7 +75,7 @@ namespace EasyCSharp
 			{
 				editor.Document.SaveFile(_projectfile.FilePath + _projectfile.FileName,LineEndStyle.Windows);
 				// SaveOK tells the application whether the last save went through; it is set false
-				// only when the plain dialog is cancelled.
+				// when the project save form or the plain dialog is cancelled.
 				_application.SaveOK=true;
 				ReTitle();
 			}
@@ -104,6 +104,8 @@ namespace EasyCSharp
 					_hasfile=true;
 					ReTitle();
 				}
+				else
+					_application.SaveOK=false;
 				saveasform.Dispose();
 			}
 			else

@@ -163,6 +163,7 @@ namespace ActiproSoftware.SyntaxEditor {
 			box.DrawItem += DrawItem;
 			box.MouseClick += delegate { Commit(); };
 			box.SelectedIndexChanged += delegate { ShowDescription(); };
+			box.VisibleChanged += editor.Uncovered;
 			editor.Controls.Add(box);
 			tip = editor.MakeTip();
 		}

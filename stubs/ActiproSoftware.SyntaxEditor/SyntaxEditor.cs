@@ -262,8 +262,14 @@ namespace ActiproSoftware.SyntaxEditor {
 			l.BackColor = SystemColors.Info;
 			l.ForeColor = SystemColors.InfoText;
 			l.Visible = false;
+			l.VisibleChanged += Uncovered;
 			Controls.Add(l);
 			return l;
+		}
+
+		// Mono draws nothing again where a tip or the member list was once it is hidden: the text is drawn anew.
+		internal void Uncovered(object sender, EventArgs e) {
+			if (!((Control)sender).Visible) document.box.Invalidate();
 		}
 
 		// Shows markup (<b>, <br/>, entities) as plain text, wrapped at 500 pixels, below the anchor, or above it when there is no room below; with right, beside it when there is room.

@@ -85,7 +85,6 @@ namespace Crownwood.DotNetMagic.Docking {
 
 		internal Content(Control control, string title) {
 			Title = title;
-			_caption.Text = title;
 			_caption.Dock = DockStyle.Top;
 			_caption.Height = 20;
 			_caption.TextAlign = ContentAlignment.MiddleLeft;
@@ -96,7 +95,7 @@ namespace Crownwood.DotNetMagic.Docking {
 			Panel.Controls.Add(_caption);
 		}
 
-		public string Title { get; private set; }
+		public string Title { get { return _caption.Text; } set { _caption.Text = value; } }
 		public bool CaptionBar { set { _caption.Visible = value; } }
 		public bool CloseButton { get; set; }
 		public bool Visible { get; private set; }

@@ -185,11 +185,19 @@ namespace EasyCSharp.Tests {
 			using (ProgramHost host = new ProgramHost(NewProject(dir, "App", ProjectType.Exe, Good))) {
 				host.Run(() => host.App.NewFile(ProjectFileType.Code));
 				host.Run(() => host.App.TabControlInfo.TabPages[host.App.TabControlInfo.TabPages.Count - 1].Selected = true);
-				host.Begin(() => host.App.CompileCurrentFile(ProjectType.Exe, false));
-				ProgramHost.Answer("Save File To Project", "Cancel");
-				ProgramHost.Answer("Compile", "OK");
-				host.Settle();
+				host.Modal(() => host.App.CompileCurrentFile(ProjectType.Exe, false), "Save File To Project", "Cancel");
 				Assert.Null(host.Get(() => host.App.ErrorListViewInfo.ErrorInfo));
+			}
+		}
+
+		[Fact]
+		public void DoubleClickOnARowThatNamesNoFileOpensNothing() {
+			string dir = ProgramHost.TempFolder();
+			using (ProgramHost host = new ProgramHost(Write(dir, "NoMain.cs", "class NoMain { }\n"))) {
+				ErrorListView view = Build(host, () => host.App.CompileCurrentFile(ProjectType.Exe, false));
+				Assert.Equal(new[] { "5001", "" }, host.Get(() => new[] { Cell(view, 0, 2), Cell(view, 0, 3) }));
+				host.Run(() => { view.Items[0].Selected = true; typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { EventArgs.Empty }); });
+				Assert.Equal(1, host.Get(() => host.App.TabControlInfo.TabPages.Count));
 			}
 		}
 	}

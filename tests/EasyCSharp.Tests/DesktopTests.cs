@@ -26,11 +26,12 @@ namespace EasyCSharp.Tests {
 		[Fact]
 		public void AboutOpensAboutForm() {
 			using (ProgramHost host = new ProgramHost()) {
-				host.Begin(() => host.App.About());
-				AboutForm f = ProgramHost.WaitFor<AboutForm>();
-				Assert.Contains(ProgramHost.AllControls(f), c => c.Text == "EasyCSharp 2.0");
-				ProgramHost.Answer("About", "OK");
-				for (int i = 0; i < 100 && f.Visible; i++) Thread.Sleep(50);
+				AboutForm f = null;
+				host.Modal(() => host.App.About(), () => {
+					f = ProgramHost.WaitFor<AboutForm>();
+					Assert.Contains(ProgramHost.AllControls(f), c => c.Text == "EasyCSharp 2.0");
+					ProgramHost.Answer("About", "OK");
+				});
 				Assert.False(f.Visible);
 			}
 		}
@@ -63,13 +64,27 @@ namespace EasyCSharp.Tests {
 			+ "<binding name='ClockSoap' type='t:ClockSoap'><soap:binding transport='http://schemas.xmlsoap.org/soap/http'/><operation name='Now'><soap:operation soapAction='urn:t/Now'/><input><soap:body use='literal'/></input><output><soap:body use='literal'/></output></operation></binding>"
 			+ "<service name='Clock'><port name='ClockSoap' binding='t:ClockSoap'><soap:address location='http://127.0.0.1/clock.asmx'/></port></service></definitions>";
 
-		[Fact]
-		public void AddWebReferenceAddsTheGeneratedProxyToTheProject() {
-			string dir = ProgramHost.TempFolder(), proj = ProjectFile(dir);
+		static int FreePort() {
 			System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
 			free.Start();
 			int port = ((IPEndPoint)free.LocalEndpoint).Port;
 			free.Stop();
+			return port;
+		}
+
+		// Enters the address in the Web Reference dialog, then answers the box that tells how it went.
+		static void AddWebReference(ProgramHost host, string url) {
+			host.Modal(() => host.App.AddWebReference(false), () => {
+				WebServiceURLForm f = ProgramHost.WaitFor<WebServiceURLForm>();
+				f.Invoke((MethodInvoker)delegate { f.URL = url; });
+				ProgramHost.Answer(f.Text, "OK");
+			}, () => ProgramHost.Answer("Add Web Reference", "OK"));
+		}
+
+		[Fact]
+		public void AddWebReferenceAddsTheGeneratedProxyToTheProject() {
+			string dir = ProgramHost.TempFolder(), proj = ProjectFile(dir);
+			int port = FreePort();
 			using (HttpListener server = new HttpListener()) {
 				server.Prefixes.Add("http://127.0.0.1:" + port + "/");
 				server.Start();
@@ -81,16 +96,22 @@ namespace EasyCSharp.Tests {
 					res.Close();
 				}, null);
 				using (ProgramHost host = new ProgramHost(proj)) {
-					host.Begin(() => host.App.AddWebReference(false));
-					WebServiceURLForm f = ProgramHost.WaitFor<WebServiceURLForm>();
-					f.Invoke((MethodInvoker)delegate { f.URL = "http://127.0.0.1:" + port + "/clock.wsdl"; });
-					ProgramHost.Answer(f.Text, "OK");
-					ProgramHost.Answer("Add Web Reference", "OK");
+					AddWebReference(host, "http://127.0.0.1:" + port + "/clock.wsdl");
 					Assert.Contains("class Clock", File.ReadAllText(Path.Combine(dir, "App", "clock.cs")));
 					Assert.Contains(host.Get(() => host.App.ProjectInfo.CodeFiles.Cast<ProjectFile>().Select(p => p.FileName).ToArray()), n => n == "clock.cs");
 					Assert.Contains(host.Get(() => ((TreeNode)host.App.RootInfo).Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()), n => n == "clock.cs");
 					Assert.Contains("<FileName>clock.cs</FileName>", File.ReadAllText(proj));
 				}
+			}
+		}
+
+		[Fact]
+		public void AddWebReferenceOfAnAddressThatServesNothingAddsNoFile() {
+			string dir = ProgramHost.TempFolder(), proj = ProjectFile(dir);
+			using (ProgramHost host = new ProgramHost(proj)) {
+				AddWebReference(host, "http://127.0.0.1:" + FreePort() + "/none.wsdl");
+				Assert.Equal(new[] { "App.cs" }, host.Get(() => host.App.ProjectInfo.CodeFiles.Cast<ProjectFile>().Select(p => p.FileName).ToArray()));
+				Assert.DoesNotContain("none.cs", File.ReadAllText(proj));
 			}
 		}
 
@@ -123,15 +144,27 @@ namespace EasyCSharp.Tests {
 			File.WriteAllText(file, "class Hello {}\n");
 			using (ProgramHost host = new ProgramHost(file)) {
 				host.Run(() => host.Page.editor.SelectedView.InsertText("// changed\n"));
-				host.Begin(() => host.App.ApplicationEnd());
-				ProgramHost.Answer("Exit", "Cancel");
-				host.Settle();
+				host.Modal(() => host.App.ApplicationEnd(), "Exit", "Cancel");
 				Assert.True(host.Get(() => host.Form.Visible));
 				host.Begin(() => host.Form.Close());
 				ProgramHost.Answer("Exit", "No");
 				Assert.True(host.Exited(10000));
 			}
 			Assert.Equal("class Hello {}\n", File.ReadAllText(file));
+		}
+
+		[Fact]
+		public void ExitCancelledInTheProjectSaveFormKeepsTheWindowAndTheNewPage() {
+			using (ProgramHost host = new ProgramHost(ProjectFile(ProgramHost.TempFolder()))) {
+				host.Run(() => {
+					host.App.NewFile(ProjectFileType.Code);
+					host.App.TabControlInfo.TabPages[1].Selected = true;
+					host.Page.editor.SelectedView.InsertText("class New {}");
+				});
+				host.Modal(() => host.Form.Close(), () => ProgramHost.Answer("Exit", "Yes"), () => ProgramHost.Answer("Save File To Project", "Cancel"));
+				Assert.False(host.Exited(500));
+				Assert.Equal("class New {}", host.Get(() => host.Page.editor.Document.Text));
+			}
 		}
 
 		[Fact]

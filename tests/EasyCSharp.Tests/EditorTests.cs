@@ -45,7 +45,7 @@ namespace EasyCSharp.Tests {
 		}
 
 		// The margin's mouse press, as the indicator margin sees it.
-		static void MarginClick(ProgramHost h) { h.Begin(() => Call(Part<Panel>(Ed(h)), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0))); }
+		static void MarginClick(ProgramHost h, params Action[] answers) { h.Modal(() => Call(Part<Panel>(Ed(h)), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)), answers); }
 
 		[Fact]
 		public void TypingMarksThePageFixesMisspellingsAndIndentsAfterABrace() {
@@ -77,10 +77,7 @@ namespace EasyCSharp.Tests {
 				Set(h, "class A {\n\tstring s = \"<b>\";\n}");
 				foreach (string kind in new[] { "RTF", "HTML" }) {
 					string path = Path.Combine(dir, "a." + kind.ToLower());
-					h.Begin(() => { if (kind == "RTF") h.App.SaveAsRTF(); else h.App.SaveAsHTML(); });
-					Form d = ProgramHost.WaitFor<Form>(f => f.Text == "Save File As " + kind);
-					d.Invoke((MethodInvoker)delegate { ProgramHost.AllControls(d).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path; });
-					Click(d, "Save");
+					h.Modal(() => { if (kind == "RTF") h.App.SaveAsRTF(); else h.App.SaveAsHTML(); }, () => ProgramHost.ChooseFile("Save File As " + kind, path, "Save"));
 					for (int i = 0; i < 100 && !(File.Exists(log) && File.ReadAllText(log).Contains(path)); i++) Thread.Sleep(50);
 				}
 				Environment.SetEnvironmentVariable("EASYCSHARP_OPENED", null);
@@ -150,26 +147,26 @@ namespace EasyCSharp.Tests {
 		public void ReplaceAllHonoursCaseAndWholeWordAndGotoMovesToTheLine() {
 			using (ProgramHost h = new ProgramHost()) {
 				Set(h, "int print;\nInt x;\nint y;");
-				h.Begin(() => h.App.FindAndReplace());
-				FindReplaceForm f = ProgramHost.WaitFor<FindReplaceForm>();
-				Fill(f, "int", "long");
-				f.Invoke((MethodInvoker)delegate { foreach (CheckBox c in ProgramHost.AllControls(f).OfType<CheckBox>()) c.Checked = true; });
-				Click(f, "Replace All");
-				Ok("Find and Replace");
-				Assert.Equal("long print;\nInt x;\nlong y;", Text(h));
-				Fill(f, "x");
-				Click(f, "Find Next");
-				Assert.Equal(16, h.Get(() => Ed(h).SelectedView.Selection.FirstOffset));
-				Click(f, "Close");
-				h.Settle();
-				h.Begin(() => h.App.GoToLine());
-				GoToLineForm g = ProgramHost.WaitFor<GoToLineForm>();
-				Fill(g, "9");
-				Click(g, "OK");
-				Ok("Go To Line");
-				Fill(g, "3");
-				Click(g, "OK");
-				h.Settle();
+				h.Modal(() => h.App.FindAndReplace(), () => {
+					FindReplaceForm f = ProgramHost.WaitFor<FindReplaceForm>();
+					Fill(f, "int", "long");
+					f.Invoke((MethodInvoker)delegate { foreach (CheckBox c in ProgramHost.AllControls(f).OfType<CheckBox>()) c.Checked = true; });
+					Click(f, "Replace All");
+					Ok("Find and Replace");
+					Assert.Equal("long print;\nInt x;\nlong y;", Text(h));
+					Fill(f, "x");
+					Click(f, "Find Next");
+					Assert.Equal(16, h.Get(() => Ed(h).SelectedView.Selection.FirstOffset));
+					Click(f, "Close");
+				});
+				h.Modal(() => h.App.GoToLine(), () => {
+					GoToLineForm g = ProgramHost.WaitFor<GoToLineForm>();
+					Fill(g, "9");
+					Click(g, "OK");
+					Ok("Go To Line");
+					Fill(g, "3");
+					Click(g, "OK");
+				});
 				Assert.Equal(2, Line(h));
 			}
 		}
@@ -292,8 +289,7 @@ namespace EasyCSharp.Tests {
 		public void AMarginClickSetsABreakpointOverTheSelectionOrAsksForOne() {
 			using (ProgramHost h = new ProgramHost()) {
 				Set(h, "int a;\nint b;");
-				MarginClick(h);
-				Ok("");
+				MarginClick(h, () => Ok(""));
 				Select(h, 7, 3);
 				MarginClick(h);
 				h.Settle();

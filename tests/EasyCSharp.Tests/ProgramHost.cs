@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -75,6 +76,25 @@ namespace EasyCSharp.Tests {
 
 		/// <summary>Starts an action that opens a modal dialog, without waiting for it to return.</summary>
 		public void Begin(Action action) { Form.BeginInvoke(action); }
+
+		/// <summary>Runs a command that opens modal dialogs, answers them, and waits for the command to end.</summary>
+		public void Modal(Action command, params Action[] answers) {
+			ManualResetEvent done = new ManualResetEvent(false);
+			Begin(() => { try { command(); } finally { done.Set(); } });
+			foreach (Action answer in answers) answer();
+			Xunit.Assert.True(done.WaitOne(20000), "the command did not end");
+		}
+
+		public void Modal(Action command, string title, string button) {
+			Modal(command, () => Answer(title, button));
+		}
+
+		/// <summary>Types the path into Mono's file dialog and presses its button.</summary>
+		public static void ChooseFile(string title, string path, string button = "Open") {
+			Form f = WaitFor<Form>(x => x.Text == title);
+			f.Invoke((MethodInvoker)delegate { AllControls(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path; });
+			Answer(title, button);
+		}
 
 		public SuperTextBoxPage Page { get { return Get(() => App.TabControlInfo.SelectedTab as SuperTextBoxPage); } }
 

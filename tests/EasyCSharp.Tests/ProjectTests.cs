@@ -66,29 +66,10 @@ namespace EasyCSharp.Tests {
 
 		static void Select(ProgramHost host, Node n) { host.Run(() => ((TreeView)host.App.TreeControlInfo).SelectedNode = n); }
 
-		// Types the path into Mono's file dialog and presses its button.
-		static void ChooseFile(string title, string path, string button = "Open") {
-			Form f = ProgramHost.WaitFor<Form>(x => x.Text == title);
-			f.Invoke((MethodInvoker)delegate { ProgramHost.AllControls(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path; });
-			ProgramHost.Answer(title, button);
-		}
-
 		// Clicks a dialog's button without waiting, for buttons that open a dialog of their own.
 		static void Click(string title, string button) {
 			Form f = ProgramHost.WaitFor<Form>(x => x.Text == title);
 			f.BeginInvoke((MethodInvoker)delegate { ProgramHost.AllControls(f).OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick(); });
-		}
-
-		// Runs a command that opens modal dialogs, answers them, and waits for the command to end.
-		static void Modal(ProgramHost host, Action command, params Action[] answers) {
-			ManualResetEvent done = new ManualResetEvent(false);
-			host.Begin(() => { try { command(); } finally { done.Set(); } });
-			foreach (Action answer in answers) answer();
-			Assert.True(done.WaitOne(20000));
-		}
-
-		static void Modal(ProgramHost host, Action command, string title, string button) {
-			Modal(host, command, () => ProgramHost.Answer(title, button));
 		}
 
 		static void Rename(ProgramHost host, Node node, string name) {
@@ -104,15 +85,16 @@ namespace EasyCSharp.Tests {
 		public void NewConsoleProjectIsMadeShownAndReadBack() {
 			string dir = ProgramHost.TempFolder();
 			using (ProgramHost host = new ProgramHost()) {
-				host.Begin(() => host.App.CreateNewProject(ProjectType.Exe));
-				CreateProjectForm form = ProgramHost.WaitFor<CreateProjectForm>();
-				form.Invoke((MethodInvoker)delegate {
-					TextBox[] boxes = ProgramHost.AllControls(form).OfType<TextBox>().ToArray();
-					boxes[0].Text = "Hello";
-					boxes[1].Text = dir;
+				host.Modal(() => host.App.CreateNewProject(ProjectType.Exe), () => {
+					CreateProjectForm form = ProgramHost.WaitFor<CreateProjectForm>();
+					form.Invoke((MethodInvoker)delegate {
+						TextBox[] boxes = ProgramHost.AllControls(form).OfType<TextBox>().ToArray();
+						boxes[0].Text = "Hello";
+						boxes[1].Text = dir;
+					});
+					ProgramHost.Answer("New Project - Exe", "OK");
 				});
-				ProgramHost.Answer("New Project - Exe", "OK");
-				ProgramHost.WaitFor<MainForm>(f => f.Text.Contains("[Hello]"));
+				Assert.Contains("[Hello]", host.Get(() => host.Form.Text));
 				Assert.True(host.Get(() => host.Form.Enabled));
 				Assert.Equal("Hello.cs", host.Page.Title);
 				InStep(host, dir + "/Hello/Hello.ecsproj", "Hello[Bin[] Hello.cs]");
@@ -128,7 +110,7 @@ namespace EasyCSharp.Tests {
 				host.Run(() => host.App.AddNewFolder(false));
 				Select(host, Node(host, "Folder1"));
 				host.Run(() => host.App.AddNewFile(ProjectFileType.Code, ".cs", true));
-				Modal(host, () => host.App.OpenProject(), () => ProgramHost.Answer("Save Project", "Yes"), () => ChooseFile("Open Project", ecsproj));
+				host.Modal(() => host.App.OpenProject(), () => ProgramHost.Answer("Save Project", "Yes"), () => ProgramHost.ChooseFile("Open Project", ecsproj));
 				Assert.Equal("Keep[Bin[] Folder1[Document2.cs] Keep.cs]", host.Get(() => Dump(host.App.RootInfo)));
 				Assert.Equal(new[] { "Keep.cs", "Document2.cs" }, Titles(host));
 				Assert.Equal(7, host.Get(() => host.App.ProjectInfo.DLLFiles.Count));
@@ -176,10 +158,36 @@ namespace EasyCSharp.Tests {
 				InStep(host, ecsproj, "Mv[Bin[] Folder2[Src[Document3.cs Document4.cs]] Mv.cs]");
 				Assert.Equal(N(Path.GetDirectoryName(ecsproj) + "/Folder2/Src/"), N(host.Page.ProjectFileInfo.FilePath));
 				Select(host, Node(host, "Folder2"));
-				Modal(host, () => host.App.DeleteFolder(), "Delete", "Yes");
+				host.Modal(() => host.App.DeleteFolder(), "Delete", "Yes");
 				host.Run(() => host.App.SaveProject());
 				InStep(host, ecsproj, "Mv[Bin[] Mv.cs]");
 				Assert.Equal(new[] { "Mv.cs" }, Titles(host));
+			}
+		}
+
+		[Fact]
+		public void AFolderMovedByCutAndPasteCanThenBeExcludedOrDeleted() {
+			string ecsproj = MakeProject("Mf");
+			string dir = Path.GetDirectoryName(ecsproj);
+			using (ProgramHost host = new ProgramHost(ecsproj)) {
+				host.Run(() => { host.App.AddNewFolder(false); host.App.AddNewFolder(false); host.App.AddNewFolder(false); });
+				foreach (string folder in new[] { "Folder1", "Folder3" }) {
+					Select(host, Node(host, folder));
+					host.Run(() => host.App.AddNewFile(ProjectFileType.Code, ".cs", true));
+					host.Run(() => host.App.FolderCut());
+					Select(host, Node(host, "Folder2"));
+					host.Run(() => host.App.FolderPaste());
+				}
+				Select(host, Node(host, "Folder1"));
+				host.Modal(() => host.App.ExcludeFolder(), "Exclude", "Yes");
+				Select(host, Node(host, "Folder3"));
+				host.Modal(() => host.App.DeleteFolder(), "Delete", "Yes");
+				host.Run(() => host.App.SaveProject());
+				Assert.Equal("Mf[Bin[] Folder2[Folder1[Document4.cs]] Mf.cs]", Dump(new DirectoryInfo(dir)));
+				Assert.Equal("Mf[Bin[] Folder2[] Mf.cs]", host.Get(() => Dump(host.App.RootInfo)));
+				Assert.Equal("Mf[Bin[] Folder2[] Mf.cs]", Dump(Project.LoadProject(ecsproj).Directory));
+				Assert.Equal(new[] { N(dir + "/Mf.cs") }, host.Get(() => Paths(host.App.ProjectInfo.CodeFiles)));
+				Assert.Equal(new[] { "Mf.cs" }, Titles(host));
 			}
 		}
 
@@ -193,15 +201,15 @@ namespace EasyCSharp.Tests {
 				host.Run(() => { host.App.AddNewFile(ProjectFileType.Code, ".cs", true); host.App.AddNewFile(ProjectFileType.Code, ".cs", true); });
 				Rename(host, Node(host, "Document1.cs"), "Renamed.cs");
 				Assert.Equal(new[] { "Ex.cs", "Renamed.cs", "Document2.cs", "Document4.cs", "Document5.cs" }, Titles(host));
-				Modal(host, () => host.App.DeleteFile(), "Delete", "No");
+				host.Modal(() => host.App.DeleteFile(), "Delete", "No");
 				Assert.True(File.Exists(dir + "/Renamed.cs"));
-				Modal(host, () => host.App.DeleteFile(), "Delete", "Yes");
+				host.Modal(() => host.App.DeleteFile(), "Delete", "Yes");
 				Select(host, Node(host, "Document2.cs"));
-				Modal(host, () => host.App.ExcludeFile(), "Exclude", "Yes");
+				host.Modal(() => host.App.ExcludeFile(), "Exclude", "Yes");
 				Select(host, Node(host, "Folder3"));
-				Modal(host, () => host.App.ExcludeFolder(), "Exclude", "No");
+				host.Modal(() => host.App.ExcludeFolder(), "Exclude", "No");
 				Assert.Equal("Ex[Bin[] Ex.cs Folder3[Document4.cs Document5.cs]]", host.Get(() => Dump(host.App.RootInfo)));
-				Modal(host, () => host.App.ExcludeFolder(), "Exclude", "Yes");
+				host.Modal(() => host.App.ExcludeFolder(), "Exclude", "Yes");
 				host.Run(() => host.App.SaveProject());
 				Assert.Equal("Ex[Bin[] Document2.cs Ex.cs Folder3[Document4.cs Document5.cs]]", Dump(new DirectoryInfo(dir)));
 				Assert.Equal("Ex[Bin[] Ex.cs]", host.Get(() => Dump(host.App.RootInfo)));
@@ -218,8 +226,8 @@ namespace EasyCSharp.Tests {
 			File.WriteAllText(dll, "dll");
 			using (ProgramHost host = new ProgramHost(ecsproj)) {
 				Select(host, Node(host, "Bin"));
-				Modal(host, () => host.App.DeleteFolder(), "Delete", "Yes");
-				Modal(host, () => host.App.AddReference(), () => ChooseFile("Add Assembly File", dll));
+				host.Modal(() => host.App.DeleteFolder(), "Delete", "Yes");
+				host.Modal(() => host.App.AddReference(), () => ProgramHost.ChooseFile("Add Assembly File", dll));
 				InStep(host, ecsproj, "Rf[Bin[Lib.dll] Rf.cs]");
 				Assert.Equal("dll", File.ReadAllText(Path.GetDirectoryName(ecsproj) + "/Bin/Lib.dll"));
 				Assert.Contains(N(Path.GetDirectoryName(ecsproj) + "/Bin/Lib.dll"), host.Get(() => Paths(host.App.ProjectInfo.DLLFiles)));
@@ -235,7 +243,7 @@ namespace EasyCSharp.Tests {
 			using (ProgramHost host = new ProgramHost(ecsproj)) {
 				host.Run(() => host.App.AddNewFolder(false));
 				Select(host, Node(host, "Folder1"));
-				Modal(host, () => host.App.AddExistFile(true), () => ChooseFile("Add New Code File", source));
+				host.Modal(() => host.App.AddExistFile(true), () => ProgramHost.ChooseFile("Add New Code File", source));
 				InStep(host, ecsproj, "Ae[Ae.cs Bin[] Folder1[Util.cs]]");
 				Assert.Equal("class Util {}", host.Get(() => host.Page.editor.Document.Text));
 				Select(host, Node(host, "Ae.cs"));
@@ -270,16 +278,16 @@ namespace EasyCSharp.Tests {
 			using (ProgramHost host = new ProgramHost(ecsproj)) {
 				host.Run(() => host.App.AddNewFolder(false));
 				NewPage(host, "class A {}");
-				Modal(host, () => host.App.SaveFile(), () => Click("Save File To Project", "Save"),
+				host.Modal(() => host.App.SaveFile(), () => Click("Save File To Project", "Save"),
 					() => ProgramHost.Answer("Save File", "OK"), () => SaveInProject("Folder1", "A.cs"));
 				Assert.Equal("class A {}", File.ReadAllText(dir + "/Folder1/A.cs"));
 				Assert.Equal("A.cs", host.Page.Title);
 				NewPage(host, "class B {}");
-				Modal(host, () => host.App.SaveFile(), () => SaveInProject(null, "B.cs"));
+				host.Modal(() => host.App.SaveFile(), () => SaveInProject(null, "B.cs"));
 				host.Run(() => host.App.SaveProject());
 				InStep(host, ecsproj, "Sf[B.cs Bin[] Folder1[A.cs] Sf.cs]");
 				NewPage(host, "class C {}");
-				Modal(host, () => host.App.SaveFile(), () => Click("Save File To Project", "Save Outside Project"), () => ChooseFile("Save File", outside, "Save"));
+				host.Modal(() => host.App.SaveFile(), () => Click("Save File To Project", "Save Outside Project"), () => ProgramHost.ChooseFile("Save File", outside, "Save"));
 				Assert.Equal("class C {}", File.ReadAllText(outside));
 				Assert.Equal("Out.cs", host.Page.Title);
 			}

@@ -93,6 +93,23 @@ namespace EasyCSharp.Tests {
 		}
 
 		[Fact]
+		public void ASecondProjectRetitlesTheTreePanelWhichTheViewMenuStillHidesAndShows() {
+			string dir = ProgramHost.TempFolder() + "/";
+			Project.CreateNewProject(dir, "Alpha", ProjectType.Exe);
+			Project.CreateNewProject(dir, "Beta", ProjectType.Exe);
+			using (ProgramHost host = new ProgramHost(dir + "Alpha/Alpha.ecsproj")) {
+				host.Modal(() => host.App.OpenProject(), () => ProgramHost.Answer("Save Project", "No"), () => ProgramHost.ChooseFile("Open Project", dir + "Beta/Beta.ecsproj"));
+				var contents = host.App.ECSDockingManagerInfo.GetDockingManager().Contents;
+				Assert.Null(contents["Project - Alpha"]);
+				for (int i = 0; i < 2; i++) {
+					Assert.Equal(i == 0, host.Get(() => Item(Open(host, "&View"), "&Project Explorer").Checked));
+					host.Run(() => host.App.ShowOrHideProjectTree());
+					Assert.Equal(i == 1, host.Get(() => contents["Project - Beta"].Visible));
+				}
+			}
+		}
+
+		[Fact]
 		public void TabPopupSavesItsPageAndTheStatusBarShowsPathAndCaret() {
 			string file = Path.Combine(ProgramHost.TempFolder(), "Hello.cs");
 			File.WriteAllText(file, "class Hello {}\n");
