@@ -292,10 +292,8 @@ namespace EasyCSharp.Tests {
 				MarginClick(h, () => Ok(""));
 				Select(h, 7, 3);
 				MarginClick(h);
-				h.Settle();
 				Assert.True(h.Get(() => Ed(h).SelectedView.CurrentDocumentLine.Indicators.Contains(BreakpointIndicator.DefaultName)));
 				MarginClick(h);
-				h.Settle();
 				Assert.True(h.Get(() => Ed(h).SelectedView.CurrentDocumentLine.Indicators.Contains("Disappearing")));
 				Thread.Sleep(2500);
 				Assert.False(h.Get(() => Ed(h).SelectedView.CurrentDocumentLine.Indicators.Contains("Disappearing")));

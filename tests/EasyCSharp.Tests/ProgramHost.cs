@@ -98,9 +98,6 @@ namespace EasyCSharp.Tests {
 
 		public SuperTextBoxPage Page { get { return Get(() => App.TabControlInfo.SelectedTab as SuperTextBoxPage); } }
 
-		/// <summary>Lets the program finish what it queued on its window.</summary>
-		public void Settle() { Run(() => Application.DoEvents()); }
-
 		public bool Exited(int ms) { return thread.Join(ms); }
 
 		public void Dispose() {
