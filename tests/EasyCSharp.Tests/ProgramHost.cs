@@ -38,12 +38,13 @@ namespace EasyCSharp.Tests {
 			App = (ECSApplication)typeof(MainForm).GetField("_application", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
 		}
 
-		/// <summary>Waits for an open form of type T (the main window, a dialog, a message box).</summary>
+		/// <summary>Waits for an open form of type T (the main window, a dialog, a message box) whose handle its
+		/// thread has made: until then Mono's Invoke runs a call on the calling thread.</summary>
 		public static T WaitFor<T>(Func<T, bool> match = null) where T : Form {
 			for (int i = 0; i < 600; i++) {
 				try {
 					foreach (Form f in Application.OpenForms)
-						if (f is T && f.Visible && (match == null || match((T)f))) return (T)f;
+						if (f is T && f.Visible && f.InvokeRequired && (match == null || match((T)f))) return (T)f;
 				}
 				catch (InvalidOperationException) { }
 				Thread.Sleep(50);
