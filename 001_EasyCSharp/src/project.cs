@@ -76,11 +76,14 @@ namespace EasyCSharp
 				System.IO.FileInfo info = new System.IO.FileInfo ( path );
 				ProjectFile f = new ProjectFile ( _filetype );
 				f.FilePath = info.DirectoryName + "\\";
-				f.FileName = info.Name;
-				// The copy is only an empty file with the same type at the new place; the contents
-				// of the source file are not copied.
-				f.Create();
-				FileCopied( this , f );
+				// The name is set as it is: the FileName setter would rename a file not made yet.
+				f._filename = info.Name;
+				// The copy holds the source file's contents at the new place, its type kept.
+				if ( !f.Exists() )
+					System.IO.File.Copy( _filepath + _filename , f.FilePath + f.FileName );
+				// A collection does not listen for FileCopied, so it may have no handler.
+				if ( FileCopied != null )
+					FileCopied( this , f );
 				return f;
 			} else FileNotExist( this , new EventArgs() );
 			return null;
@@ -94,7 +97,9 @@ namespace EasyCSharp
 				System.IO.File.Copy( _filepath + _filename , _filepath + newname );
 				System.IO.File.Delete( _filepath + _filename );
 				_filename = newname;
-				FileRenamed( this , new EventArgs() );
+				// A collection does not listen for FileRenamed either.
+				if ( FileRenamed != null )
+					FileRenamed( this , new EventArgs() );
 			} else FileNotExist( this , new EventArgs() );
 		}
 		
@@ -211,7 +216,9 @@ namespace EasyCSharp
 			if ( Exists() ) {
 				System.IO.Directory.Move( _directorypath + _directoryname , _directorypath + newname );
 				_directoryname = newname;
-				DirectoryRenamed( this , new EventArgs() );
+				// A collection does not listen for DirectoryRenamed either.
+				if ( DirectoryRenamed != null )
+					DirectoryRenamed( this , new EventArgs() );
  			} else DirectoryNotExist ( this , new EventArgs() );
 		}
 		

@@ -103,6 +103,7 @@ namespace EasyCSharp
 					DebugWithCommandLineForm f = new DebugWithCommandLineForm(exepath);
 					f.ShowDialog();
 					if (f.IsOk == true) Process.Start(exepath, f.CommandLine);
+					f.Dispose();
 				}
 				else Process.Start(exepath);
 			});

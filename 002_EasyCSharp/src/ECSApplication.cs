@@ -68,6 +68,8 @@ namespace EasyCSharp
 		private ProjectFileCollection _dll;
 		// 是否第一次创建树
 		private bool _FirstTime;
+		// Characters of the page's text already printed on earlier pages of the current print.
+		private int _printed;
 		#endregion
 		#region //事件和事件处理
 		//事件
@@ -155,14 +157,23 @@ namespace EasyCSharp
 		{
 			try
 			{
-				// Draws the selected editor's full text clipped to the margin bounds. HasMorePages
-				// is never set, so text beyond one page is not printed.
+				// Draws the selected editor's text from where the last page stopped, as many whole
+				// lines as the margin bounds hold; HasMorePages asks for another page while text is left.
 				RectangleF X=new RectangleF(e.MarginBounds.Left,e.MarginBounds.Top,e.MarginBounds.Width,e.MarginBounds.Height);
 				Font X1=new Font("simsum",10);
-				e.Graphics.DrawString((_tab.SelectedTab as SuperTextBoxPage).editor.Document.Text,X1,Brushes.Black,X);
+				string text=(_tab.SelectedTab as SuperTextBoxPage).editor.Document.Text;
+				StringFormat format=new StringFormat(StringFormatFlags.LineLimit);
+				int chars,lines;
+				e.Graphics.MeasureString(text.Substring(_printed),X1,X.Size,format,out chars,out lines);
+				e.Graphics.DrawString(text.Substring(_printed),X1,Brushes.Black,X,format);
+				_printed+=chars;
+				e.HasMorePages=chars>0&&_printed<text.Length;
+				if(!e.HasMorePages) _printed=0;
+				X1.Dispose();
 			}
 			catch
 			{
+				_printed=0;
 				MessageBox.Show("An error occurred !","Print",MessageBoxButtons.OK,MessageBoxIcon.Error);
 			}
 		}
@@ -769,8 +780,8 @@ namespace EasyCSharp
 		{
 			try
 			{
-				// Printing goes through the PrintPage handler _BeginPrint, which draws the whole
-				// text of the selected page onto a single page.
+				// Printing goes through the PrintPage handler _BeginPrint, which draws the text of
+				// the selected page over as many pages as it takes.
 				if(this._printdialog.ShowDialog()==DialogResult.OK)	this._print.Print();
 			}
 			catch
@@ -1246,7 +1257,9 @@ namespace EasyCSharp
 				pf.FileName=fileinfo.Name;
 				pf.FilePath=dn.ProjectDirectoryInfo.DirectoryPath+dn.ProjectDirectoryInfo.DirectoryName+"\\";
 				//进行文件的复制处理
-				File.Copy(openfile.FileName,pf.FilePath+pf.FileName);
+				// A file already in the folder, one excluded before say, is taken as it is.
+				if(!File.Exists(pf.FilePath+pf.FileName))
+					File.Copy(openfile.FileName,pf.FilePath+pf.FileName);
 				dn.ProjectDirectoryInfo.FileCollection.Add(pf);
 				dn.Nodes.Add(new FileNode(pf));
 				this._project.DealFile(pf);
@@ -1303,7 +1316,9 @@ namespace EasyCSharp
 						this._project.DealFile(pf);
 						_project.SaveProject();
 						//对选中的文件进行复制
-						File.Copy(openfile.FileName,pf.FilePath+pf.FileName);
+						// A file already in Bin is taken as it is.
+						if(!File.Exists(pf.FilePath+pf.FileName))
+							File.Copy(openfile.FileName,pf.FilePath+pf.FileName);
 						finish=true;
 						break;
 					}
@@ -1322,7 +1337,9 @@ namespace EasyCSharp
 					this._project.DealFile(pf);
 					_project.SaveProject();
 					//对选中的文件进行复制
-					File.Copy(openfile.FileName,pf.FilePath+pf.FileName);
+					// A file already in Bin is taken as it is.
+					if(!File.Exists(pf.FilePath+pf.FileName))
+						File.Copy(openfile.FileName,pf.FilePath+pf.FileName);
 				}
 			}
 		}
@@ -1361,11 +1378,11 @@ namespace EasyCSharp
 				string commandline=" /out:\""+dn.ProjectDirectoryInfo.DirectoryPath+dn.ProjectDirectoryInfo.DirectoryName+"\\"+filename+"\" \""+URL.Replace("\"","")+"\"";
 				string s=this.Play("wsdl.exe",commandline);
 				// Drops a fixed count of leading characters from the tool's console output, so the
-				// check below reads the first character after that prefix. If the output is
-				// shorter than that count, Remove throws and the exception leaves this method.
-				s=s.Remove(0,184);
+				// check below reads the first character after that prefix. Output no longer than
+				// that count is taken as a failure.
+				s=s.Length>184?s.Remove(0,184):"";
 				//检测生成WEB文件是否成功
-				if(s[0]!='I')
+				if(s!=""&&s[0]!='I')
 				{
 					MessageBox.Show("Successful!","Add Web Reference",MessageBoxButtons.OK,MessageBoxIcon.Information);
 					ProjectFile pf=new ProjectFile(ProjectFileType.Code);

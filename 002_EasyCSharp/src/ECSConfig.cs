@@ -12,10 +12,11 @@ namespace EasyCSharp {
         }
         public static ECSConfig LoadConfig(string path) {
             ECSConfig ec = new ECSConfig();
-            FileStream fs = new FileStream(path, FileMode.Open);
-            XmlSerializer ser = new XmlSerializer(typeof(ECSConfig));
-            ec = (ECSConfig)ser.Deserialize(fs);
-            fs.Close();
+            using(FileStream fs = new FileStream(path, FileMode.Open)) {
+                XmlSerializer ser = new XmlSerializer(typeof(ECSConfig));
+                ec = (ECSConfig)ser.Deserialize(fs);
+                fs.Close();
+            }
             return ec;
         }
 
@@ -107,10 +108,11 @@ namespace EasyCSharp {
             FileInfo fp = new FileInfo(path);
             if(fp.Exists)
                 fp.Delete();
-            FileStream fs = new FileStream(path, FileMode.CreateNew);
-            XmlSerializer ser = new XmlSerializer(this.GetType());
-            ser.Serialize(fs, this);
-            fs.Close();
+            using(FileStream fs = new FileStream(path, FileMode.CreateNew)) {
+                XmlSerializer ser = new XmlSerializer(this.GetType());
+                ser.Serialize(fs, this);
+                fs.Close();
+            }
         }
     }
 }

@@ -170,10 +170,11 @@ namespace EasyCSharp {
                 // Deleted first because FileMode.CreateNew throws if the file exists.
                 if(fp.Exists)
                     fp.Delete();
-                FileStream fs = new FileStream(path, FileMode.CreateNew);
-                XmlSerializer ser = new XmlSerializer(this.GetType());
-                ser.Serialize(fs, this);
-                fs.Close();
+                using(FileStream fs = new FileStream(path, FileMode.CreateNew)) {
+                    XmlSerializer ser = new XmlSerializer(this.GetType());
+                    ser.Serialize(fs, this);
+                    fs.Close();
+                }
             } catch {
                 MessageBox.Show("An error occurred !", "Save Project", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -201,10 +202,12 @@ namespace EasyCSharp {
         }
         public static Project LoadProject(string path) {
             try {
-                FileStream fs = new FileStream(path, FileMode.Open);
-                XmlSerializer ser = new XmlSerializer(typeof(Project));
-                Project project = (Project)ser.Deserialize(fs);
-                fs.Close();
+                Project project;
+                using(FileStream fs = new FileStream(path, FileMode.Open)) {
+                    XmlSerializer ser = new XmlSerializer(typeof(Project));
+                    project = (Project)ser.Deserialize(fs);
+                    fs.Close();
+                }
                 // The flat lists are rebuilt from the tree so each file object is shared between
                 // the tree and the lists; the default references, outside the project folder, stay.
                 for(int i = project.DLLFiles.Count - 1; i >= 0; i--)

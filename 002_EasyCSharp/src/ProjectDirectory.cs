@@ -71,7 +71,8 @@ namespace EasyCSharp {
             }
         }
         public void Create() {
-            if(!Exists())
+            // A missing folder is not reported, being made here.
+            if(!Directory.Exists(_directorypath + _directoryname))
                 Directory.CreateDirectory(_directorypath + _directoryname);
         }
         public void Delete(bool isExclude) {
@@ -79,7 +80,7 @@ namespace EasyCSharp {
                 if(!isExclude)
                     Directory.Delete(_directorypath + _directoryname, true);
                 this.DirectoryDeleted(this, new System.EventArgs());
-            } else {
+            } else if(this.DirectoryNotExist != null) {
                 this.DirectoryNotExist(this, new System.EventArgs());
             }
         }

@@ -49,8 +49,8 @@ namespace EasyCSharp {
         }
         public void Create() {
             // Close releases the handle at once so later moves and deletes are not blocked. Does
-            // nothing when the file already exists.
-            if(!Exists())
+            // nothing when the file already exists; a missing file is not reported, being made here.
+            if(!File.Exists(_filepath + _filename))
                 File.Create(_filepath + _filename).Close();
         }
         public void Move(string pathwithoutname) {
@@ -77,7 +77,9 @@ namespace EasyCSharp {
                     File.Copy(_filepath + _filename, path + name);
                 return newfile;
             } else {
-                this.FileNotExist(this, new System.EventArgs());
+                // Exists has raised the event already; outside a collection it has no handler.
+                if(this.FileNotExist != null)
+                    this.FileNotExist(this, new System.EventArgs());
                 return null;
             }
         }
@@ -102,7 +104,7 @@ namespace EasyCSharp {
                 if(!isExclude)
                     File.Delete(_filepath + _filename);
                 this.FileDeleted(this, new System.EventArgs());
-            } else {
+            } else if(this.FileNotExist != null) {
                 this.FileNotExist(this, new System.EventArgs());
             }
         }

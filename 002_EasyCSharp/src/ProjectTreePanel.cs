@@ -98,10 +98,11 @@ namespace EasyCSharp
 			_projectdirectory.DirectoryNotExist += new EventHandler(DirectoryNotExists);
 			_projectdirectory.DirectoryDeleted += new EventHandler(DirectoryNotExists);
 			_projectdirectory.DirectoryMoved += new EventHandler(DirectoryNotExists);
-			TextChanged += new EventHandler(EditName);
 			_isProjectNode = false;
 			// 无论是否为项目节点，都需初始化该文件夹节点的资源
 			Text = _projectdirectory.DirectoryName;
+			// Hooked after Text is set, as in FileNode, so the constructor does not rename the folder.
+			TextChanged += new EventHandler(EditName);
 			ResourceManager rm = new ResourceManager("ICO", Assembly.GetExecutingAssembly());
 			Image = (Image)rm.GetObject("Folder.png");
 		}

@@ -44,8 +44,8 @@ namespace EasyCSharp
 		/// <param name="projectfile"></param>
 		public void LoadFile(ProjectFile projectfile)	
 		{
-			// Any error while reading is swallowed, so a file that cannot be read leaves an empty
-			// editor with no message.
+			// A file that cannot be read leaves an empty editor: the user is told, and the page no
+			// longer counts as having its file, so a save asks where instead of emptying it.
 			try
 			{
 				// The full path is the folder plus the name, so FilePath is expected to end with a
@@ -54,7 +54,10 @@ namespace EasyCSharp
 				this.Title = _projectfile.FileName;
 			}
 			catch
-			{}
+			{
+				_hasfile=false;
+				MessageBox.Show("Can't open '" + projectfile.FileName + "'!","Open File",MessageBoxButtons.OK,MessageBoxIcon.Error);
+			}
 		}
 		private void ReTitle()
 		{
@@ -177,11 +180,11 @@ namespace EasyCSharp
 				_hasproject=true;
 
 			// Init must run before the file is loaded, because it creates the editor and document
-			// that LoadFile writes into.
+			// that LoadFile writes into; it loads the language set here.
+			language=languageinfo;
 			Init();
 			
 			
-			language=languageinfo;
 			_projectfile=projectfile;
 			// Events from the project file are only hooked when the file exists now; a new,
 			// unsaved page does not follow renames or deletes.
@@ -1020,7 +1023,7 @@ namespace EasyCSharp
 							memberList.Add(new IntelliPromptMemberListItem("textarea",imageIndex,null,"textarea>","</textarea>"));
 							memberList.Add(new IntelliPromptMemberListItem("tfoot",imageIndex,null,"tfoot>","</tfoot>"));
 							memberList.Add(new IntelliPromptMemberListItem("th",imageIndex,null,"th>","</th>"));
-							memberList.Add(new IntelliPromptMemberListItem("thead",imageIndex,null,"thead","</thead>"));
+							memberList.Add(new IntelliPromptMemberListItem("thead",imageIndex,null,"thead>","</thead>"));
 							memberList.Add(new IntelliPromptMemberListItem("title",imageIndex,null,"title>","</title>"));
 							memberList.Add(new IntelliPromptMemberListItem("tr",imageIndex,null,"tr>","</tr>"));
 							memberList.Add(new IntelliPromptMemberListItem("tt",imageIndex,null,"tt>","</tt>"));

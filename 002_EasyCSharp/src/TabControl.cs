@@ -84,13 +84,17 @@ namespace EasyCSharp
 		/// <param name="page">页面</param>
 		private void Close(SuperTextBoxPage page)
 		{
-			// A leading '*' marks unsaved changes; the page is removed whether the user answers
-			// Yes or No.
+			// A leading '*' marks unsaved changes; the page is removed on No, or on Yes once the
+			// save went through.
 			if(page.Title[0] == '*')
 			{
 				DialogResult result = MessageBox.Show("'" + page.Title.Remove(0,1) + "'" + " has changed. Would you like to save it?","Close",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button1);
 				if(result == DialogResult.Yes)
-				page.SaveFile();
+				{
+					page.SaveFile();
+					if(!_application.SaveOK)
+						return;
+				}
 			}
 			this.TabPages.Remove(page);
 		}
@@ -160,6 +164,8 @@ namespace EasyCSharp
 				else
 					_application.StatusBarInfo.FilePath = "";
 
+				// Taken off first, so a page selected again does not get the handler twice.
+				(_application.TabControlInfo.SelectedTab as SuperTextBoxPage).editor.SelectionChanged -= new ActiproSoftware.SyntaxEditor.SelectionEventHandler(editor_SelectionChanged);
 				(_application.TabControlInfo.SelectedTab as SuperTextBoxPage).editor.SelectionChanged += new ActiproSoftware.SyntaxEditor.SelectionEventHandler(editor_SelectionChanged);
 
 				// The title shows the page name only when no project is loaded.

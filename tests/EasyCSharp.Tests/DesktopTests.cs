@@ -107,11 +107,17 @@ namespace EasyCSharp.Tests {
 
 		[Fact]
 		public void AddWebReferenceOfAnAddressThatServesNothingAddsNoFile() {
-			string dir = ProgramHost.TempFolder(), proj = ProjectFile(dir);
+			string dir = ProgramHost.TempFolder(), proj = ProjectFile(dir), tool = ProgramHost.TempFolder();
 			using (ProgramHost host = new ProgramHost(proj)) {
 				AddWebReference(host, "http://127.0.0.1:" + FreePort() + "/none.wsdl");
+				// A tool that prints less than the banner the program skips counts as failing too.
+				File.WriteAllText(tool + "/wsdl.exe", "#!/bin/sh\necho 'Error: unknown option'\n");
+				System.Diagnostics.Process.Start("chmod", "+x " + tool + "/wsdl.exe").WaitForExit();
+				Environment.SetEnvironmentVariable("PATH", tool + ":" + Environment.GetEnvironmentVariable("PATH"));
+				AddWebReference(host, "http://127.0.0.1:" + FreePort() + "/short.wsdl");
 				Assert.Equal(new[] { "App.cs" }, host.Get(() => host.App.ProjectInfo.CodeFiles.Cast<ProjectFile>().Select(p => p.FileName).ToArray()));
 				Assert.DoesNotContain("none.cs", File.ReadAllText(proj));
+				Assert.DoesNotContain("short.cs", File.ReadAllText(proj));
 			}
 		}
 
@@ -123,18 +129,32 @@ namespace EasyCSharp.Tests {
 			using (Bitmap page = new Bitmap(400, 500)) {
 				PrintDocument doc = (PrintDocument)typeof(ECSApplication).GetField("_print", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.App);
 				Rectangle margins = new Rectangle(50, 60, 300, 380);
-				host.Run(() => {
+				// Prints the next page: whether another one follows.
+				Func<bool> print = () => host.Get(() => {
 					using (Graphics g = Graphics.FromImage(page)) {
 						g.Clear(Color.White);
-						typeof(PrintDocument).GetMethod("OnPrintPage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(doc, new object[] { new PrintPageEventArgs(g, margins, new Rectangle(0, 0, 400, 500), null) });
+						PrintPageEventArgs e = new PrintPageEventArgs(g, margins, new Rectangle(0, 0, 400, 500), null);
+						typeof(PrintDocument).GetMethod("OnPrintPage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(doc, new object[] { e });
+						return e.HasMorePages;
 					}
 				});
-				int inside = 0, outside = 0;
-				for (int x = 0; x < page.Width; x++)
-					for (int y = 0; y < page.Height; y++)
-						if (page.GetPixel(x, y).GetBrightness() < 0.5f) { if (margins.Contains(x, y)) inside++; else outside++; }
-				Assert.True(inside > 50, "dark pixels inside the margins: " + inside);
-				Assert.Equal(0, outside);
+				Action inMargins = () => {
+					int inside = 0, outside = 0;
+					for (int x = 0; x < page.Width; x++)
+						for (int y = 0; y < page.Height; y++)
+							if (page.GetPixel(x, y).GetBrightness() < 0.5f) { if (margins.Contains(x, y)) inside++; else outside++; }
+					Assert.True(inside > 50, "dark pixels inside the margins: " + inside);
+					Assert.Equal(0, outside);
+				};
+				Assert.False(print());
+				inMargins();
+				// A text longer than a page goes on over the next pages; the print after it starts at the top again.
+				host.Run(() => host.Page.editor.SelectedView.InsertText(string.Concat(Enumerable.Range(1, 60).Select(i => "int line" + i + ";\n"))));
+				int pages = 1;
+				for (; print() && pages < 10; pages++) inMargins();
+				inMargins();
+				Assert.InRange(pages, 2, 9);
+				Assert.True(print());
 			}
 		}
 

@@ -70,6 +70,23 @@ namespace EasyCSharp.Tests {
 		}
 
 		[Fact]
+		public void OpenFileOpensTheFileAndOneThatCannotBeReadIsToldAndNotEmptiedOnSave() {
+			string dir = ProgramHost.TempFolder(), file = Path.Combine(dir, "A.cs"), locked = Path.Combine(dir, "B.cs");
+			File.WriteAllText(file, "class A {}\n");
+			File.WriteAllText(locked, "class B {}\n");
+			using (ProgramHost h = new ProgramHost()) {
+				h.Modal(() => h.App.OpenFile(), () => ProgramHost.ChooseFile("Open File", file));
+				h.Run(() => h.App.TabControlInfo.TabPages[1].Selected = true);
+				Assert.Equal(new[] { "A.cs", "class A {}\n" }, h.Get(() => new[] { h.Page.Title, Text(h) }));
+				using (new FileStream(locked, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+					h.Modal(() => h.App.OpenFile(), () => ProgramHost.ChooseFile("Open File", locked), () => Ok("Open File"));
+				h.Run(() => h.App.TabControlInfo.TabPages[2].Selected = true);
+				h.Modal(() => h.App.SaveFile(), "Save File - B.cs", "Cancel");
+				Assert.Equal("class B {}\n", File.ReadAllText(locked));
+			}
+		}
+
+		[Fact]
 		public void SaveAsRtfAndHtmlWriteThePageTextAndOpenTheFile() {
 			string dir = ProgramHost.TempFolder(), log = Path.Combine(dir, "opened.txt");
 			Environment.SetEnvironmentVariable("EASYCSHARP_OPENED", log);

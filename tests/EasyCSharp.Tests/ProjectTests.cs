@@ -250,6 +250,13 @@ namespace EasyCSharp.Tests {
 				host.Run(() => host.App.OpenFileFromProject());
 				Assert.Equal(new[] { "Ae.cs", "Util.cs" }, Titles(host));
 				Assert.Equal("Ae.cs", host.Page.Title);
+				// Excluded, the file stays in its folder; added from there, it is taken back as it is.
+				Select(host, Node(host, "Util.cs"));
+				host.Modal(() => host.App.ExcludeFile(), "Exclude", "Yes");
+				Select(host, Node(host, "Folder1"));
+				host.Modal(() => host.App.AddExistFile(true), () => ProgramHost.ChooseFile("Add New Code File", Path.GetDirectoryName(ecsproj) + "/Folder1/Util.cs"));
+				InStep(host, ecsproj, "Ae[Ae.cs Bin[] Folder1[Util.cs]]");
+				Assert.Equal("class Util {}", host.Get(() => host.Page.editor.Document.Text));
 			}
 		}
 

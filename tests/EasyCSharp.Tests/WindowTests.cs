@@ -131,7 +131,14 @@ namespace EasyCSharp.Tests {
 				host.Run(() => { host.App.NewFile(ProjectFileType.Code); host.App.NewFile(ProjectFileType.Code); });
 				WaitUntil(TabPopup(host, 1, "Close"));
 				Assert.Equal(new[] { "1", "3" }, Titles(host));
+				host.Run(() => host.App.TabControlInfo.TabPages[0].Selected = true);
 				host.Run(() => host.Page.editor.SelectedView.InsertText("x"));
+				// Yes, then a save dialog cancelled: the changed page stays.
+				Func<bool> kept = TabPopup(host, 0, "Close");
+				ProgramHost.Answer("Close", "Yes");
+				ProgramHost.Answer("Save File - *1", "Cancel");
+				WaitUntil(kept);
+				Assert.Equal(new[] { "*1", "3" }, Titles(host));
 				Func<bool> back = TabPopup(host, 0, "Close All");
 				ProgramHost.Answer("Close", "No");
 				WaitUntil(back);
