@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 namespace EasyCSharp.Tests {
 	/// <summary>
-	/// Starts the real program (003's EntryPoint.Main) on an STA thread, the way a user starts it,
+	/// Starts the real program (EntryPoint.Main) on an STA thread, the way a user starts it,
 	/// and reaches the ECSApplication that its main window holds.
 	/// </summary>
 	public class ProgramHost : IDisposable {
