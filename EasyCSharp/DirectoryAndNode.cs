@@ -9,14 +9,14 @@ namespace EasyCSharp {
         static public void ChangeDirectoryNodeToProjectDirectory(DirectoryNode dn, ref ProjectDirectory pd) {
             for(int i = 0; i < dn.Nodes.Count; i++) {
 
-                if((object)dn.Nodes[i] is FileNode) {
-                    FileNode fn = (object)dn.Nodes[i] as FileNode;
+                if(dn.Nodes[i] is FileNode) {
+                    FileNode fn = dn.Nodes[i] as FileNode;
                     ProjectFile pf = new ProjectFile(fn.ProjectFileInfo.FileType);
                     pf.FilePath = fn.ProjectFileInfo.FilePath;
                     pf.FileName = fn.ProjectFileInfo.FileName;
                     pd.FileCollection.Add(pf);
                 } else {
-                    DirectoryNode n = (object)dn.Nodes[i] as DirectoryNode;
+                    DirectoryNode n = dn.Nodes[i] as DirectoryNode;
                     ProjectDirectory p = new ProjectDirectory();
                     p.DirectoryPath = n.ProjectDirectoryInfo.DirectoryPath;
                     p.DirectoryName = n.ProjectDirectoryInfo.DirectoryName;
@@ -43,7 +43,7 @@ namespace EasyCSharp {
         static public DirectoryNode FindNode(DirectoryNode dn, ProjectDirectory pd) {
             if(dn.ProjectDirectoryInfo == pd) return dn;
             for(int i = 0; i < dn.Nodes.Count; i++) {
-                DirectoryNode n = (object)dn.Nodes[i] as DirectoryNode;
+                DirectoryNode n = dn.Nodes[i] as DirectoryNode;
                 if(n != null && (n = FindNode(n, pd)) != null) return n;
             }
             return null;

@@ -61,10 +61,10 @@ namespace EasyCSharp {
 
 			for(int i=0;i<_err.Length;i++) {
 				ListViewItem lvi=new ListViewItem();
-				ListViewItem.ListViewSubItem lvsi=new ListViewItem.ListViewSubItem();
+				ListViewItem.ListViewSubItem lvsi;
 				// Sub items must be added in the same order as the columns built in Init: level,
 				// message, number, file, line, column.
-				lvi.Text=((object)_err[i].ErrorLevel).ToString();
+				lvi.Text=_err[i].ErrorLevel.ToString();
 				lvsi=new ListViewItem.ListViewSubItem();
 				lvsi.Text=_err[i].ErrorMessage;
 				lvi.SubItems.Add(lvsi);

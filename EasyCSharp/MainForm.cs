@@ -25,8 +25,8 @@ namespace EasyCSharp
 			// Closing lets the handler cancel the close by setting e.Cancel.
 			Closing += new System.ComponentModel.CancelEventHandler(_Close);
 
-			ResourceManager temp=new ResourceManager("ICO",Assembly.GetExecutingAssembly());
-			Icon = (Icon)temp.GetObject("EasyCSharp.ico");
+			ResourceManager icons=new ResourceManager("ICO",Assembly.GetExecutingAssembly());
+			Icon = (Icon)icons.GetObject("EasyCSharp.ico");
 		}
 
 		#endregion

@@ -55,7 +55,7 @@ namespace EasyCSharp
 					DialogResult result = MessageBox.Show("'" + this.TabPages[i].Title.Remove(0,1) + "'" + " has changed. Would you like to save it?","Close",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button1);
 					if(result == DialogResult.Yes)
 					{
-						((this.TabPages[i] as SuperTextBoxPage)as SuperTextBoxPage).SaveFile();
+						(this.TabPages[i] as SuperTextBoxPage).SaveFile();
 						if(!_application.SaveOK)
 							flag = false;
 						else

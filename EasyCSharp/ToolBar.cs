@@ -223,7 +223,7 @@ namespace EasyCSharp
 
 			// The clear-bookmarks icon comes from this second resource set, not from the image
 			// list.
-			ResourceManager temp = new ResourceManager("ICO",Assembly.GetExecutingAssembly());
+			ResourceManager icons = new ResourceManager("ICO",Assembly.GetExecutingAssembly());
 
 			// Every button has an empty label and shows only its image; the tooltips set below are
 			// the only text.
@@ -254,7 +254,7 @@ namespace EasyCSharp
 			// Index 19 follows 17 directly, so index 18 in the stream is not shown on any button.
 			_PreviousBookMark = new ButtonCommand(_list.Images[19],"",null,new EventHandler(c_PreviousBookMark));
 			_NextBookMark = new ButtonCommand(_list.Images[20],"",null,new EventHandler(c_NextBookMark));
-			_ClearBookMarks = new ButtonCommand((Image)temp.GetObject("ClearBookMark.png"),"",null,new EventHandler(c_ClearBookMarks));
+			_ClearBookMarks = new ButtonCommand((Image)icons.GetObject("ClearBookMark.png"),"",null,new EventHandler(c_ClearBookMarks));
 
 			_NewCodeFile.Tooltip = "New Code File";
 			_OpenFile.Tooltip = "Open File";
