@@ -9,7 +9,7 @@ namespace EasyCSharp
 	public class ClipBoardPanel : Panel
 	{
 		private Timer timer;
-		private Panel p1, p2;
+		private Panel clearpanel, clippanel;
 		private ButtonWithStyle bclear;
 		private int num;
 		private ToolTip tt;
@@ -23,8 +23,8 @@ namespace EasyCSharp
 			// The system clipboard is polled once a second. Begin starts the polling.
 			timer.Interval = 1000;
 			timer.Tick += new EventHandler(tick);
-			p1 = new Panel();
-			p2 = new Panel();
+			clearpanel = new Panel();
+			clippanel = new Panel();
 			bclear = new ButtonWithStyle();
 			bclear.Top = 0;
 			bclear.Left = 0;
@@ -33,15 +33,15 @@ namespace EasyCSharp
 			bclear.Text = "Clear All";
 			bclear.Click += new EventHandler(bclear_clear);
 			bclear.Dock = DockStyle.Fill;
-			p1.Height = 30;
-			p1.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-			p1.Controls.Add(bclear);
-			p2.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-			p2.Left = 0;
-			p2.Top = 30;
-			p2.AutoScroll = true;
-			this.Controls.Add(p1);
-			this.Controls.Add(p2);
+			clearpanel.Height = 30;
+			clearpanel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			clearpanel.Controls.Add(bclear);
+			clippanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			clippanel.Left = 0;
+			clippanel.Top = clearpanel.Height;
+			clippanel.AutoScroll = true;
+			this.Controls.Add(clearpanel);
+			this.Controls.Add(clippanel);
 			this.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			this.Dock = DockStyle.Fill;
 			num = 0;
@@ -57,7 +57,7 @@ namespace EasyCSharp
 				String text = (String)Clipboard.GetDataObject().GetData(DataFormats.Text, false);
 				// Non-text clipboard content gives null, so Equals throws and the catch ends the
 				// tick. Empty text and a repeat of the newest button are skipped.
-				if (text.Equals("") || (num != 0 && text.Equals(p2.Controls[num - 1].Text))) return;
+				if (text.Equals("") || (num != 0 && text.Equals(clippanel.Controls[num - 1].Text))) return;
 				Button b = new Button();
 				tt.SetToolTip(b, text);
 				b.TextAlign = ContentAlignment.MiddleLeft;
@@ -71,8 +71,8 @@ namespace EasyCSharp
 				b.Height = 20;
 				// Mono draws no text on a button this low unless its padding makes room.
 				b.Padding = new Padding(0, -3, 0, -3);
-				b.Width = p2.Width;
-				p2.Controls.Add(b);
+				b.Width = clippanel.Width;
+				clippanel.Controls.Add(b);
 				num++;
 			}
 			catch { }
@@ -91,7 +91,7 @@ namespace EasyCSharp
 		// 删除所有剪贴板信息
 		private void bclear_clear(object sender, EventArgs e)
 		{
-			p2.Controls.Clear();
+			clippanel.Controls.Clear();
 			// The count is reset so the next button starts at top 0.
 			num = 0;
 		}

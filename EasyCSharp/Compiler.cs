@@ -15,7 +15,7 @@ namespace EasyCSharp
 		/// <summary>
 		/// True when built from a Project, false when built from a CompilerFile.
 		/// </summary>
-		private bool flag;	// 标志：是项目文件还是独立文件的编译
+		private bool isproject;	// 标志：是项目文件还是独立文件的编译
 		// 错误信息
 		private CompilerError[] errinfo;
 		private ECSApplication _application;
@@ -28,7 +28,7 @@ namespace EasyCSharp
 		public ProjectCompiler(Project p, ECSApplication application, bool isdebug, bool hascommandline)
 		{
 			this.p = p;
-			flag = true;
+			isproject = true;
 			_application = application;
 			_isdebug = isdebug;
 			_hascommandline = hascommandline;
@@ -37,7 +37,7 @@ namespace EasyCSharp
 		public ProjectCompiler(CompilerFile cf, ECSApplication application, bool isdebug, bool hascommandline)
 		{
 			this.cf = cf;
-			flag = false;
+			isproject = false;
 			_application = application;
 			_isdebug = isdebug;
 			_hascommandline = hascommandline;
@@ -50,7 +50,7 @@ namespace EasyCSharp
 			ProjectFileCollection dllcollection;
 			string exepath;	// 输出路径
 			ProjectType compilertype;
-			if (flag == false)
+			if (isproject == false)
 			{
 				exepath = cf.OutPath;
 				dllcollection = cf.DLL;
@@ -81,17 +81,17 @@ namespace EasyCSharp
 				references[i] = dllcollection[i].FilePath + dllcollection[i].FileName;
 			
 			// Source texts and their paths are passed index by index, in the same order.
-			string[] hehe = new string[sources.Length];
+			string[] texts = new string[sources.Length];
 			for (int i = 0; i < sources.Length; i++)
 			{
-				StreamReader test = File.OpenText(sources[i]);
-				hehe[i] = test.ReadToEnd();
-				test.Close();
+				StreamReader reader = File.OpenText(sources[i]);
+				texts[i] = reader.ReadToEnd();
+				reader.Close();
 			}
 			ListDictionary listDictionary = new ListDictionary();
 			// The target option is the enum name of the project type.
 			listDictionary.Add("target", compilertype.ToString());
-			errinfo = Compiler.Compile(hehe, sources, exepath, references, listDictionary);
+			errinfo = Compiler.Compile(texts, sources, exepath, references, listDictionary);
 			// The list is filled and the dialog shown on the window's thread: under Mono, filling it from this worker races its painting and ends the program.
 			_application.MainFormInfo.Invoke((MethodInvoker)delegate {
 			_application.ErrorListViewInfo.Show(errinfo);

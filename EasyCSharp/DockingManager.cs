@@ -66,8 +66,8 @@ namespace EasyCSharp
 			if (lvic.Count == 1 && lvic[0].SubItems[3].Text != "")
 			{
 				// Column 3 of an error row holds the full path of the file.
-				string orginPath = lvic[0].SubItems[3].Text;
-				System.IO.FileInfo info = new System.IO.FileInfo(orginPath);
+				string originPath = lvic[0].SubItems[3].Text;
+				System.IO.FileInfo info = new System.IO.FileInfo(originPath);
 				string fileName = info.Name;
 				string realPath = info.DirectoryName;
 				// The trailing backslash matches the FilePath form used for project files, for
@@ -87,8 +87,8 @@ namespace EasyCSharp
 					for (int i = 0; i < _application.ProjectInfo.CodeFiles.Count; i++)
 						if (_application.ProjectInfo.CodeFiles[i].FileName == fileName && _application.ProjectInfo.CodeFiles[i].FilePath == realPath)
 						{
-							ProjectFile test = _application.ProjectInfo.CodeFiles[i];
-							SuperTextBoxPage stbp = new SuperTextBoxPage(test, Language.CSharp, _application);
+							ProjectFile file = _application.ProjectInfo.CodeFiles[i];
+							SuperTextBoxPage stbp = new SuperTextBoxPage(file, Language.CSharp, _application);
 							_application.TabControlInfo.TabPages.Add(stbp);
 							stbp.Selected = true;
 							return;

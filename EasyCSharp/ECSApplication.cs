@@ -59,7 +59,7 @@ namespace EasyCSharp
 		// 只有一个单个文件的时候用到
 		private ProjectFile _file;
 		// 新输入窗口标签
-		private int _count1;
+		private int _newpagenumber;
 		// 检测是否需要保存
 		private bool _saveok;
 		// 检测是否所有保存OK
@@ -111,7 +111,7 @@ namespace EasyCSharp
 			//设置Docking管理控件属性
 			this._manager.GetDockingManager().InnerControl=_tab;
 			this._manager.GetDockingManager().OuterControl=_tool;
-			this._count1=1;//用这个变量来记录一个工程，会有多少个新文件存在。
+			this._newpagenumber=1;//用这个变量来记录一个工程，会有多少个新文件存在。
 			this._saveok=true;
 			this._saveallok=true;
 			this._FirstTime=true;
@@ -159,17 +159,17 @@ namespace EasyCSharp
 			{
 				// Draws the selected editor's text from where the last page stopped, as many whole
 				// lines as the margin bounds hold; HasMorePages asks for another page while text is left.
-				RectangleF X=new RectangleF(e.MarginBounds.Left,e.MarginBounds.Top,e.MarginBounds.Width,e.MarginBounds.Height);
-				Font X1=new Font("simsum",10);
+				RectangleF bounds=new RectangleF(e.MarginBounds.Left,e.MarginBounds.Top,e.MarginBounds.Width,e.MarginBounds.Height);
+				Font font=new Font("simsum",10);
 				string text=(_tab.SelectedTab as SuperTextBoxPage).editor.Document.Text;
 				StringFormat format=new StringFormat(StringFormatFlags.LineLimit);
 				int chars,lines;
-				e.Graphics.MeasureString(text.Substring(_printed),X1,X.Size,format,out chars,out lines);
-				e.Graphics.DrawString(text.Substring(_printed),X1,Brushes.Black,X,format);
+				e.Graphics.MeasureString(text.Substring(_printed),font,bounds.Size,format,out chars,out lines);
+				e.Graphics.DrawString(text.Substring(_printed),font,Brushes.Black,bounds,format);
 				_printed+=chars;
 				e.HasMorePages=chars>0&&_printed<text.Length;
 				if(!e.HasMorePages) _printed=0;
-				X1.Dispose();
+				font.Dispose();
 			}
 			catch
 			{
@@ -307,7 +307,7 @@ namespace EasyCSharp
 		/// until the process closes its output, so the calling UI thread waits for the tool to
 		/// finish. Standard error is not redirected.
 		/// </summary>
-		private string Play(string CmdExePath, string CommandLine)// 返回cmd.exe CommandLine 后的回显信息
+		private string RunAndReadOutput(string CmdExePath, string CommandLine)// 返回cmd.exe CommandLine 后的回显信息
 		{
 			Process cmdprocess = new Process();// 创建进程对象
 			ProcessStartInfo startinfo = new ProcessStartInfo(CmdExePath);//设置启动参数
@@ -474,7 +474,7 @@ namespace EasyCSharp
 				this.DealEditFile(pd.DirectoryCollection[j]);
 		}
 		#endregion
-		#region@@ApplicationStart
+		#region ApplicationStart
 		/// <summary>
 		/// 方法名：ApplicationStart
 		/// 描述：应用程序开始,用于Dock控件的初始化处理.
@@ -492,10 +492,10 @@ namespace EasyCSharp
 			this._view.Dock=DockStyle.Fill;//完全填充
 			this._tool.Location=new System.Drawing.Point(0,25);
 			this._tool.Dock=DockStyle.Top;
-			ErrorListViewPanel window1=new ErrorListViewPanel(this);
-			this._manager.AddErrorListViewPanel(window1);	
-            ClipBoardPanel window2=new ClipBoardPanel(this._tab);
-			this._manager.AddClipBoardPanel(window2);
+			ErrorListViewPanel errorpanel=new ErrorListViewPanel(this);
+			this._manager.AddErrorListViewPanel(errorpanel);	
+            ClipBoardPanel clipboardpanel=new ClipBoardPanel(this._tab);
+			this._manager.AddClipBoardPanel(clipboardpanel);
 			this._bar.Dock=DockStyle.Bottom;
 			// Docked controls are laid out in reverse order of addition. The Fill tab is added
 			// first so that it takes only the space left by the top menu, the toolbar and the
@@ -508,13 +508,13 @@ namespace EasyCSharp
 			//显示界面
 			if(this._project==null)
 			{
-				SuperTextBoxPage stop=new SuperTextBoxPage(_file,Language.CSharp,this);
-				// New untitled pages are numbered from _count1, which starts at 1 and rises on
+				SuperTextBoxPage page=new SuperTextBoxPage(_file,Language.CSharp,this);
+				// New untitled pages are numbered from _newpagenumber, which starts at 1 and rises on
 				// every new page. Numbers are never reused; a file opened at the start keeps its name.
-				if(!stop.HasFile) stop.Title=stop.Title+_count1.ToString();
-				_count1++;
-				this._tab.TabPages.Add(stop);
-				this._form.Text="EasyCSharp 2.0 - ["+stop.Title+"]";				
+				if(!page.HasFile) page.Title=page.Title+_newpagenumber.ToString();
+				_newpagenumber++;
+				this._tab.TabPages.Add(page);
+				this._form.Text="EasyCSharp 2.0 - ["+page.Title+"]";				
 				Application.Run(_form);
 			}
 			else
@@ -523,8 +523,8 @@ namespace EasyCSharp
 				this._tree.Anchor=AnchorStyles.Top|AnchorStyles.Bottom|AnchorStyles.Left|AnchorStyles.Right;
 				this._tree.Dock=DockStyle.Fill;
 				this._tree.AutoEdit=false;//屏蔽树节点的Edit功能
-				ProjectTreePanel window3=new ProjectTreePanel(this._tree);
-				this._manager.AddProjectTreePanel(window3,_project.ProjectName);
+				ProjectTreePanel treepanel=new ProjectTreePanel(this._tree);
+				this._manager.AddProjectTreePanel(treepanel,_project.ProjectName);
 				_clipboard=new FileAndDirectoryClipBoard(_project);
 				_root=new DirectoryNode(_project.Directory);
 				_root.IsProjectNode=true;
@@ -551,16 +551,16 @@ namespace EasyCSharp
 			// The save prompt comes first, so cancelling it leaves the current project or file
 			// untouched.
 			if(!EndSave()) return;
-			CreateProjectForm newworkpace=new CreateProjectForm(type);
-			newworkpace.ShowDialog();
-			if(newworkpace.IsOK)
+			CreateProjectForm projectform=new CreateProjectForm(type);
+			projectform.ShowDialog();
+			if(projectform.IsOK)
 			{
-				Project project=Project.CreateNewProject(newworkpace.ProjectPath,newworkpace.ProjectName,type);
+				Project project=Project.CreateNewProject(projectform.ProjectPath,projectform.ProjectName,type);
 				this.NewProject(project);
 			}
 			// Under Mono a message box it showed stays owned by it; left undisposed, the box's
 			// finalizer lays it out again once its font is gone and the exit crashes.
-			newworkpace.Dispose();
+			projectform.Dispose();
 		}
 		/// <summary>
 		/// 方法名：EndSave
@@ -637,8 +637,8 @@ namespace EasyCSharp
 				this._tree.Anchor=AnchorStyles.Top|AnchorStyles.Bottom|AnchorStyles.Left|AnchorStyles.Right;
 				this._tree.Dock=DockStyle.Fill;
 				this._tree.AutoEdit=false;//屏蔽树节点的Edit功能
-				ProjectTreePanel window3=new ProjectTreePanel(this._tree);
-				this._manager.AddProjectTreePanel(window3,_project.ProjectName);
+				ProjectTreePanel treepanel=new ProjectTreePanel(this._tree);
+				this._manager.AddProjectTreePanel(treepanel,_project.ProjectName);
 				_FirstTime=false;//不再是第一次了
 			}
 			this._menu.HasProject=true;//设置菜单中有Project
@@ -664,8 +664,8 @@ namespace EasyCSharp
 			ProjectFile pf=new ProjectFile(type);
 			SuperTextBoxPage s=new SuperTextBoxPage(pf,Language.CSharp,this);
 			// Each new page gets the next number, so untitled pages never share a title.
-			s.Title=s.Title+_count1.ToString();
-			_count1++;
+			s.Title=s.Title+_newpagenumber.ToString();
+			_newpagenumber++;
 			this._tab.TabPages.Add(s);
 		}
 		/// <summary>
@@ -1150,20 +1150,20 @@ namespace EasyCSharp
 		{
 			// Starts from the first top-level node's state, and the node under the caret (or just
 			// left of it) overrides that. If the chosen node is expanded, everything collapses;
-			// otherwise everything expands. With no nodes, fc stays true and a collapse is
+			// otherwise everything expands. With no nodes, collapse stays true and a collapse is
 			// attempted.
-			bool fc=true;
+			bool collapse=true;
 			if((_tab.SelectedTab as SuperTextBoxPage).editor.Document.Outlining.RootNode.Count>0) 
-				fc=(_tab.SelectedTab as SuperTextBoxPage).editor.Document.Outlining.RootNode[0].Expanded;
+				collapse=(_tab.SelectedTab as SuperTextBoxPage).editor.Document.Outlining.RootNode[0].Expanded;
 			OutliningNode n=(_tab.SelectedTab as SuperTextBoxPage).editor.Document.Outlining.RootNode.FindNodeRecursive((_tab.SelectedTab as SuperTextBoxPage).editor.Caret.Offset);
 			if(n!=null)
-				fc=n.Expanded;
+				collapse=n.Expanded;
 			else if((_tab.SelectedTab as SuperTextBoxPage).editor.Caret.Offset>0){
 				n=(_tab.SelectedTab as SuperTextBoxPage).editor.Document.Outlining.RootNode.FindNodeRecursive((_tab.SelectedTab as SuperTextBoxPage).editor.Caret.Offset-1);
 				if(n!=null)
-					fc=n.Expanded;
+					collapse=n.Expanded;
 			}
-			if(fc)
+			if(collapse)
 				(_tab.SelectedTab as SuperTextBoxPage).editor.Document.Outlining.RootNode.CollapseDescendants();
 			else
 				(_tab.SelectedTab as SuperTextBoxPage).editor.Document.Outlining.RootNode.ExpandDescendants();
@@ -1376,7 +1376,7 @@ namespace EasyCSharp
 				// survive as one argument. Quotes inside the URL are stripped first so they cannot
 				// close the wrapping quote early.
 				string commandline=" /out:\""+dn.ProjectDirectoryInfo.DirectoryPath+dn.ProjectDirectoryInfo.DirectoryName+"\\"+filename+"\" \""+URL.Replace("\"","")+"\"";
-				string s=this.Play("wsdl.exe",commandline);
+				string s=this.RunAndReadOutput("wsdl.exe",commandline);
 				// Drops a fixed count of leading characters from the tool's console output, so the
 				// check below reads the first character after that prefix. Output no longer than
 				// that count is taken as a failure.

@@ -132,7 +132,7 @@ namespace EasyCSharp {
 		Button ok,cancel;
 		bool isok;
 
-		public DebugWithCommandLineForm(string programename) {
+		public DebugWithCommandLineForm(string programname) {
 			caption1=new Label();
 			caption2=new Label();
 			name=new TextBox();		
@@ -153,7 +153,7 @@ namespace EasyCSharp {
 
 			caption1.Text="Application Name :";
 			caption2.Text="Command Line :";
-			name.Text=programename;
+			name.Text=programname;
 			// The application name is shown read-only; only the command line is edited.
 			name.Enabled=false;
 			ok.Text="&OK";
@@ -356,11 +356,11 @@ namespace EasyCSharp {
 			_tree=new Crownwood.DotNetMagic.Controls.TreeControl();
 			_tree.Nodes.Add(dn);
 
-			Button b1=new Button();
-			Button b2=new Button();
-			Button b3=new Button();
-			Label l1=new Label();
-			Label l2=new Label();
+			Button save=new Button();
+			Button cancel=new Button();
+			Button saveoutside=new Button();
+			Label pathcaption=new Label();
+			Label namecaption=new Label();
 			tbpath=new TextBox();
 			tbname=new TextBox();
 
@@ -371,25 +371,25 @@ namespace EasyCSharp {
 			base.FormBorderStyle=FormBorderStyle.FixedDialog;
 			Width=300;
 			Height=560;
-			base.AcceptButton=b1;
-			base.CancelButton=b2;
+			base.AcceptButton=save;
+			base.CancelButton=cancel;
 
 			_tree.Top=0;
 			_tree.Left=0;
 			_tree.Width=300;
 			_tree.Height=400;
 
-			l1.Text="File Path:";
-			l1.Top=420;
-			l1.Left=0;
-			l1.Height=20;
-			l1.Width=70;
+			pathcaption.Text="File Path:";
+			pathcaption.Top=420;
+			pathcaption.Left=0;
+			pathcaption.Height=20;
+			pathcaption.Width=70;
 
 
-			l2.Text="File Name:";
-			l2.Top=450;			
-			l2.Height=20;
-			l2.Width=70;
+			namecaption.Text="File Name:";
+			namecaption.Top=450;			
+			namecaption.Height=20;
+			namecaption.Width=70;
 
 			tbpath.Enabled=false;
 			// The project's root folder is taken until another is picked.
@@ -406,36 +406,36 @@ namespace EasyCSharp {
 			tbname.Height=20;
 			tbname.Width=200;
 
-			b1.Text="&Save";
-			b1.Top=490;
-			b1.Left=20;
-			b1.Height=40;
-			b1.Width=60;
+			save.Text="&Save";
+			save.Top=490;
+			save.Left=20;
+			save.Height=40;
+			save.Width=60;
 
-			b2.Text="&Cancel";
-			b2.Top=490;
-			b2.Left=100;
-			b2.Height=40;
-			b2.Width=70;
+			cancel.Text="&Cancel";
+			cancel.Top=490;
+			cancel.Left=100;
+			cancel.Height=40;
+			cancel.Width=70;
 
-			b3.Text="Save Outside &Project";
-			b3.Top=490;
-			b3.Left=190;
-			b3.Height=40;
-			b3.Width=100;
+			saveoutside.Text="Save Outside &Project";
+			saveoutside.Top=490;
+			saveoutside.Left=190;
+			saveoutside.Height=40;
+			saveoutside.Width=100;
 
 			_tree.AfterSelect+=new Crownwood.DotNetMagic.Controls.NodeEventHandler(this._changepath);
 
-			b1.Click+=new EventHandler(this._ok);
-			b2.Click+=new EventHandler(this._cancel);
-			b3.Click+=new EventHandler(this._saveother);
+			save.Click+=new EventHandler(this._ok);
+			cancel.Click+=new EventHandler(this._cancel);
+			saveoutside.Click+=new EventHandler(this._saveother);
 
 			base.Controls.Add(_tree);
-			base.Controls.Add(l1);
-			base.Controls.Add(l2);
-			base.Controls.Add(b1);
-			base.Controls.Add(b2);
-			base.Controls.Add(b3);
+			base.Controls.Add(pathcaption);
+			base.Controls.Add(namecaption);
+			base.Controls.Add(save);
+			base.Controls.Add(cancel);
+			base.Controls.Add(saveoutside);
 			base.Controls.Add(tbpath);
 			base.Controls.Add(tbname);
 		}

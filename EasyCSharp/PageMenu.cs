@@ -27,7 +27,7 @@ namespace EasyCSharp {
             _hasproject = false;
             MenuCommand closecmd = new MenuCommand("&Close");
             MenuCommand closeallcmd = new MenuCommand("Close &All");
-            MenuCommand saparator = new MenuCommand("-");
+            MenuCommand separator = new MenuCommand("-");
             MenuCommand savecmd = new MenuCommand("&Save");
             MenuCommand saveallcmd=new MenuCommand("Sa&ve All");
             closecmd.Click += new EventHandler(this.close);
@@ -38,7 +38,7 @@ namespace EasyCSharp {
             this.MenuCommands.AddRange(new MenuCommand[]{
                 												  savecmd,
                 						  saveallcmd,
-                						  saparator,
+                						  separator,
                 						  closecmd,
                 						  closeallcmd});
         }

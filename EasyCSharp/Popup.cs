@@ -46,7 +46,7 @@ namespace EasyCSharp
 			_application = application;	// 传入应用程序
 			// The letter after & is the access key for the entry.
 			MenuCommand _open = new MenuCommand("&Open");
-			MenuCommand mc2 = new MenuCommand("&Exclude From Project");
+			MenuCommand _exclude = new MenuCommand("&Exclude From Project");
 			// A caption of "-" makes the entry a separator line.
 			mc1 = new MenuCommand("-");
 			_build = new MenuCommand("&Build File");
@@ -73,7 +73,7 @@ namespace EasyCSharp
 			MenuCommand mc4 = new MenuCommand("-");
 			MenuCommand _rename = new MenuCommand("&Rename");
 			_open.Click += new EventHandler(open);
-			mc2.Click += new EventHandler(exclude);
+			_exclude.Click += new EventHandler(exclude);
 			_buildconsole.Click += new EventHandler(buildexe);
 			_buildwinexe.Click += new EventHandler(buildwinexe);
 			_buildlibrary.Click += new EventHandler(buildlibrary);
@@ -87,7 +87,7 @@ namespace EasyCSharp
 			_rename.Click += new EventHandler(rename);
 			// The menu shows items in this order. mc1 sits directly before the build entries, so
 			// hiding them along with it leaves no doubled separator.
-			this.MenuCommands.AddRange(new MenuCommand[] { _open, mc2, mc1, _build, _debug, _debugwithcommandline, mc3, _cut, _copy, _delete, mc4, _rename });
+			this.MenuCommands.AddRange(new MenuCommand[] { _open, _exclude, mc1, _build, _debug, _debugwithcommandline, mc3, _cut, _copy, _delete, mc4, _rename });
 		}
 
 		// 右键菜单 Open

@@ -14,13 +14,13 @@ namespace EasyCSharp {
         string _directoryname;
         string _directorypath;
         ProjectFileCollection _filecollection;
-        ProjectDirectoryCollection _directorycollction;
+        ProjectDirectoryCollection _directorycollection;
 
         public ProjectDirectory() {
             _directoryname = "";
             _directorypath = "";
             _filecollection = new ProjectFileCollection();
-            _directorycollction = new ProjectDirectoryCollection();
+            _directorycollection = new ProjectDirectoryCollection();
 
             // Renaming or moving rewrites the stored paths of everything below, so the children
             // keep pointing inside this folder.
@@ -135,10 +135,10 @@ namespace EasyCSharp {
         }
         public ProjectDirectoryCollection DirectoryCollection {
             get {
-                return _directorycollction;
+                return _directorycollection;
             }
             set {
-                _directorycollction = value;
+                _directorycollection = value;
             }
         }
     }
