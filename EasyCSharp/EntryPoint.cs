@@ -31,8 +31,7 @@ namespace EasyCSharp {
 				dll = config.References;
 			}
 
-			int argslength = args.Length;
-			if (argslength == 1) {
+			if (args.Length == 1) {
 				// The extension check ignores case, so "a.EcsProj" also opens as a project; any
 				// other single argument, or none or several, opens a file or an empty editor.
 				if (Path.GetExtension(args[0]).ToUpper() == ".ECSPROJ") OpenProject(args[0]);

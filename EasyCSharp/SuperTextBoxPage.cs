@@ -368,9 +368,6 @@ namespace EasyCSharp
 											   new AutoReplaceEntry("stirng", "string"),
 										   });
 
-			// Look up the language collection of the loaded language.
-			SyntaxLanguageCollection languages=SyntaxLanguage.GetLanguageCollection(e.Language);
-
 		}
 
 		/// <summary>
@@ -410,9 +407,6 @@ namespace EasyCSharp
                     e.Language.SemanticParser = new SemanticVBDotNetParser();
                     break;
             }
-	
-			// Look up the language collection of the loading language.
-			SyntaxLanguageCollection languages=SyntaxLanguage.GetLanguageCollection(e.Language);
         }
 
 		/// <summary>

@@ -1,7 +1,6 @@
 // Stand-in for ActiproSoftware.SyntaxEditor (commercial, not served by any registry): syntax languages read from a plain XML file, a regex tokenizer, tokens and token streams.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
 using System.Xml;
 
@@ -16,12 +15,6 @@ namespace ActiproSoftware.SyntaxEditor {
 		public string Key { get; private set; }
 		public AutoReplaceEntryCollection AutoReplace { get; private set; }
 		public SemanticParser SemanticParser { get; set; }
-
-		public static SyntaxLanguageCollection GetLanguageCollection(SyntaxLanguage language) {
-			SyntaxLanguageCollection c = new SyntaxLanguageCollection();
-			c.Add(language);
-			return c;
-		}
 
 		// <SyntaxLanguage Key> with <Token Key Pattern [In]> and <Trigger Key Character [In]>; In names the token kinds the rule works inside.
 		internal static SyntaxLanguage Load(string path, int index) {
@@ -67,7 +60,6 @@ namespace ActiproSoftware.SyntaxEditor {
 		}
 	}
 
-	public class SyntaxLanguageCollection : Collection<SyntaxLanguage> {}
 	public class AutoReplaceEntryCollection : List<AutoReplaceEntry> {}
 
 	public class AutoReplaceEntry {
