@@ -178,7 +178,7 @@ namespace EasyCSharp
 		private string _directoryname;
 		private string _directorypath;
 		private ProjectFileCollection _filecollection;
-		private ProjectDirectoryCollection _directorycollction;
+		private ProjectDirectoryCollection _directorycollection;
 		
 		public event EventHandler DirectoryNotExist;
 		public event EventHandler DirectoryDeleted;
@@ -190,7 +190,7 @@ namespace EasyCSharp
 			_directoryname = "";
 			_directorypath = "";
 			_filecollection = new ProjectFileCollection();
-			_directorycollction = new ProjectDirectoryCollection();
+			_directorycollection = new ProjectDirectoryCollection();
 		}
 		
 		public bool Exists () => System.IO.Directory.Exists( _directorypath + _directoryname );
@@ -253,8 +253,8 @@ namespace EasyCSharp
 		}
 		public ProjectDirectoryCollection DirectoryCollection
 		{
-			set => _directorycollction = value;
-			get => _directorycollction;
+			set => _directorycollection = value;
+			get => _directorycollection;
 		}
 	}
 	public class ProjectDirectoryCollection : System.Collections.CollectionBase
